@@ -1,0 +1,105 @@
+using Android.Graphics.Drawables;
+using Cirrious.CrossCore.Converters;
+using Brirodor.Core.Enums;
+using System;
+using System.Globalization;
+
+namespace Brirodor.Android.Converters
+{
+    /// <summary>
+    /// Maps language, country and selector enums to their icon drawables.
+    /// </summary>
+    public class SpinnerImageValueConverter : MvxValueConverter<Enum, Drawable>
+    {
+        protected override Drawable Convert(Enum value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var _res = 0;
+            if (value is LanguagesEnum)
+            {
+                switch((LanguagesEnum)value)
+                {
+                    // Languages and countries share the same flag drawables.
+                    case LanguagesEnum.English:
+                        _res = Resource.Drawable.en;
+                        break;
+                    case LanguagesEnum.German:
+                        _res = Resource.Drawable.de;
+                        break;
+                    case LanguagesEnum.Italian:
+						_res = Resource.Drawable.it;
+                        break;
+                    case LanguagesEnum.French:
+						_res = Resource.Drawable.fr;
+                        break;
+                    case LanguagesEnum.Spanish:
+						_res = Resource.Drawable.es;
+                        break;
+                    case LanguagesEnum.Dutch:
+						_res = Resource.Drawable.nl;
+                        break;
+                    case LanguagesEnum.Polish:
+						_res = Resource.Drawable.pl;
+						break;
+                    default:
+                        // Language members without a flag give null, so no icon is shown.
+                        return null;
+                      
+                }
+            }
+
+            if (value is CountriesCodeEnum)
+            {
+                switch ((CountriesCodeEnum)value)
+                {
+                    // The GB country code uses the en flag, the same one English uses.
+                    case CountriesCodeEnum.GB:
+						_res = Resource.Drawable.en;                        
+                        break;
+					case CountriesCodeEnum.DE:
+						_res = Resource.Drawable.de;
+						break;
+					case CountriesCodeEnum.IT:
+						_res = Resource.Drawable.it;
+						break;
+                    case CountriesCodeEnum.FR:
+						_res = Resource.Drawable.fr;
+						break;
+                    case CountriesCodeEnum.ES:
+						_res = Resource.Drawable.es;
+						break;
+                    case CountriesCodeEnum.NL:
+						_res = Resource.Drawable.nl;
+						break;
+                    case CountriesCodeEnum.PL:
+						_res = Resource.Drawable.pl;
+						break;
+                    default:
+                        // Country codes without a flag give null.
+                        return null;
+
+                }
+            }
+
+			if (value is SelectorEnum)
+			{
+				switch ((SelectorEnum)value)
+				{
+					case SelectorEnum.Language:
+						_res = Resource.Drawable.language;
+						break;
+					case SelectorEnum.Country:
+						// The country selector shows an arrow icon, not a flag.
+						_res = Resource.Drawable.buttonArrowRight;
+						break;
+					default:
+						return null;
+
+				}
+			}
+
+            // Any other enum type, or a null value, leaves _res at 0. GetDrawable(0) then throws
+            // Resources.NotFoundException.
+            return global::Android.App.Application.Context.Resources.GetDrawable(_res);
+        }
+    }
+}

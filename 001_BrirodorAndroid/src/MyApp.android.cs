@@ -1,0 +1,26 @@
+using Android.App;
+using Android.Runtime;
+using Brirodor.Android.Utils;
+
+namespace Brirodor.Android
+{
+    [Application]
+    public class MyApp : Application
+    {
+        /// <summary>
+        /// Xamarin.Android needs this constructor to wrap the Java-created application instance.
+        /// </summary>
+        public MyApp(System.IntPtr javaReferece, JniHandleOwnership transfer)
+            : base(javaReferece, transfer)
+        {
+
+        }
+
+        public override void OnCreate()
+        {
+            base.OnCreate();
+            // Application.OnCreate runs before any activity is created.
+            CrashReporter.Install(ApplicationContext);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using Cirrious.MvvmCross.Droid.Views;
+using Brirodor.Core.ViewModels.PopupViewModels;
+
+namespace Brirodor.Android.Views
+{
+	/// <summary>
+	/// Portrait-only activity bound to the shipping cost details view model; it only sets the
+	/// layout.
+	/// </summary>
+	[Activity(ScreenOrientation = ScreenOrientation.Portrait)]
+	public class DetailsShippingCalculatorView : MvxActivity<DetailsShippingCalculatorViewModel>
+	{
+		protected override void OnCreate(Bundle bundle)
+		{
+			base.OnCreate(bundle);
+			SetContentView (Resource.Layout.DetailShippingCalculatorView);
+		}
+	}
+}

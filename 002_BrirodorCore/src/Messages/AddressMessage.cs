@@ -1,0 +1,15 @@
+using Cirrious.MvvmCross.Plugins.Messenger;
+
+namespace Brirodor.Core.Messages
+{
+    /// <summary>
+    /// Message with no payload, published through the messenger; the sender identifies the
+    /// publisher.
+    /// </summary>
+    public class AddressMessage : MvxMessage
+    {
+        public AddressMessage(object sender) : base(sender)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Cirrious.MvvmCross.Plugins.Messenger;
+
+namespace Brirodor.Core.Messages
+{
+    /// <summary>
+    /// Message with no payload, published through the messenger; the sender identifies the
+    /// publisher.
+    /// </summary>
+    public class ProvisionMessage : MvxMessage
+    {
+        public ProvisionMessage(object sender)
+            : base(sender)
+        {
+
+        }
+    }
+}

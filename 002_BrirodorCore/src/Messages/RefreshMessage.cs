@@ -1,0 +1,13 @@
+using Cirrious.MvvmCross.Plugins.Messenger;
+
+namespace Brirodor.Core.Messages
+{
+    /// <summary>
+    /// Message with no payload, published through the messenger; the sender identifies the
+    /// publisher.
+    /// </summary>
+    public class RefreshMessage : MvxMessage
+    {
+        public RefreshMessage(object sender) : base(sender) { }
+    }
+}

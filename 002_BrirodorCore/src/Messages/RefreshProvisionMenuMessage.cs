@@ -1,0 +1,13 @@
+using Cirrious.MvvmCross.Plugins.Messenger;
+
+namespace Brirodor.Core.Messages
+{
+    /// <summary>
+    /// Message with no payload, published through the messenger; the sender identifies the
+    /// publisher.
+    /// </summary>
+    public class RefreshProvisionMenuMessage : MvxMessage
+    {
+        public RefreshProvisionMenuMessage(object sender) : base(sender) { }
+    }
+}

@@ -1,0 +1,16 @@
+using Cirrious.MvvmCross.Plugins.Messenger;
+
+namespace Brirodor.Core.Messages
+{
+    /// <summary>
+    /// Message with no payload, published through the messenger; the sender identifies the
+    /// publisher.
+    /// </summary>
+    public class iOSLogoutMessage : MvxMessage
+    {
+        public iOSLogoutMessage(object sender)
+            : base(sender)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Cirrious.MvvmCross.Plugins.Messenger;
+
+namespace Brirodor.Core.Messages
+{
+    /// <summary>
+    /// Message with no payload, published through the messenger; the sender identifies the
+    /// publisher.
+    /// </summary>
+    public class iOSRefreshErrorsMessage : MvxMessage
+    {
+        public iOSRefreshErrorsMessage(object sender) : base(sender)
+        {
+        }
+    }
+}

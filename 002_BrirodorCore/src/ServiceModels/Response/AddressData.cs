@@ -1,0 +1,55 @@
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+
+using Cirrious.CrossCore;
+using Cirrious.CrossCore.Exceptions;
+
+using Cirrious.MvvmCross.Localization;
+using Cirrious.MvvmCross.Plugins.Json;
+
+using Brirodor.Core.Constants;
+using Brirodor.Core.Enums;
+
+using Brirodor.Core.ServiceModels.Bases;
+using Brirodor.Core.ServiceModels.Interfaces;
+using Brirodor.Core.ServiceModels.Request;
+using Brirodor.Core.ServiceModels.ModelItems;
+
+using Brirodor.Core.Managers;
+
+namespace Brirodor.Core.ServiceModels.Response
+{
+	//##########################################################################
+	public class AddressData
+	{
+		//----------------------------------------------------------------------
+		[DataMember(Name = "consigname")]
+		public string consigname { get; set; }
+
+		//----------------------------------------------------------------------
+		[DataMember(Name = "street")]
+		public string street { get; set; }
+		
+		//----------------------------------------------------------------------
+		[DataMember(Name = "zipcode")]
+		public string zipcode { get; set; }
+
+		//----------------------------------------------------------------------
+		[DataMember(Name = "city")]
+		public string city { get; set; }
+		
+		//----------------------------------------------------------------------
+		[DataMember(Name = "phone")]
+		public string phone { get; set; }
+		
+		//----------------------------------------------------------------------
+		[DataMember(Name = "note")]
+		public string note { get; set; }
+		
+		//----------------------------------------------------------------------
+		[DataMember(Name = "ctrcode")]
+		public string ctrcode { get; set; }
+	}
+
+	//##########################################################################
+}

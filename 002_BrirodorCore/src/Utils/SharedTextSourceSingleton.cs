@@ -1,0 +1,26 @@
+using Cirrious.MvvmCross.Localization;
+
+namespace Brirodor.Core.Utils
+{
+    public class SharedTextSourceSingleton
+    {
+        #region Singleton
+
+        public SharedTextSourceSingleton()
+        {
+            // Every caller reads texts through this one binder, keyed "Brirodor" and "Shared".
+            SharedTextSource = new MvxLanguageBinder("Brirodor", "Shared");
+        }
+
+        private static SharedTextSourceSingleton _instance;
+
+        public static SharedTextSourceSingleton Instance
+        {
+            get { return _instance ?? (_instance = new SharedTextSourceSingleton()); }
+        }
+
+        #endregion
+
+        public IMvxLanguageBinder SharedTextSource;
+    }
+}
