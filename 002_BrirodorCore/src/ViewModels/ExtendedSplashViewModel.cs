@@ -28,7 +28,7 @@ namespace Brirodor.Core.ViewModels
 		{
 			switch (NetworkService.CheckInternet())
 			{
-				case Enums.ConnectionStatus.Connected:
+				case NetworkEnum.Available:
 					// First run goes to country and language selection before any service call.
 					if (Settings.SaveFirstRun)
 					{

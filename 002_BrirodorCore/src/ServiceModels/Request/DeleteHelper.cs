@@ -9,7 +9,7 @@ namespace Brirodor.Core.ServiceModels.Request
     {
         public string PclId { get; set; }
         public string UserId { get; set; }
-        public ServiceEnum.ReqTypeEnum ReqType { get; set; }
+        public Enums.ServiceEnum.ReqTypeEnum ReqType { get; set; }
         public string Fdspwd { get; set; }
     }
 }

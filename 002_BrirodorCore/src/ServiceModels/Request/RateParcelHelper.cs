@@ -6,14 +6,11 @@ using Cirrious.CrossCore.Exceptions;
 using Cirrious.MvvmCross.Localization;
 using Cirrious.MvvmCross.Plugins.Json;
 
-using Brirodor.Core.Constants;
 using Brirodor.Core.Enums;
 
 using Brirodor.Core.ServiceModels.Bases;
-using Brirodor.Core.ServiceModels.Interfaces;
 using Brirodor.Core.ServiceModels.ModelItems;
 
-using Brirodor.Core.Managers;
 
 namespace Brirodor.Core.ServiceModels.Request
 {

@@ -11,7 +11,7 @@ namespace Brirodor.Core.ServiceModels.Request
 	{
 		public string PclId { get; set; }
 		public string UserId { get; set; }
-		public ServiceEnum.ReqTypeEnum ReqType { get; set; }
+		public Enums.ServiceEnum.ReqTypeEnum ReqType { get; set; }
 		/// <summary>
 		/// The country code is an enum whose member name becomes the wire value.
 		/// </summary>

@@ -11,7 +11,7 @@ namespace Brirodor.Core.ServiceModels.Request
 	{
 		public string PclId { get; set; }
 		public string UserId { get; set; }
-		public ServiceEnum.ReqTypeEnum ReqType { get; set; }
+		public Enums.ServiceEnum.ReqTypeEnum ReqType { get; set; }
 		/// <summary>
 		/// No date format is applied here, so the string must already be in the form the server
 		/// expects.

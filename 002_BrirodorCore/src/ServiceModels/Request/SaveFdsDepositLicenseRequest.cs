@@ -11,7 +11,7 @@ namespace Brirodor.Core.ServiceModels.Request
 		#region Properties
 		public string PclId { get; set; }
 		public string UserId { get; set; }
-		public ServiceEnum.ReqTypeEnum ReqType { get; set; }
+		public Enums.ServiceEnum.ReqTypeEnum ReqType { get; set; }
 		public string Info { get; set; }
 		public string Fdspwd { get; set; }
 		#endregion

@@ -12,7 +12,7 @@ namespace Brirodor.Core.ServiceModels.Request
 	{
 		public string PclId { get; set; }
 		public string UserId { get; set; }
-		public ServiceEnum.ReqTypeEnum ReqType { get; set; }
+		public Enums.ServiceEnum.ReqTypeEnum ReqType { get; set; }
 		/// <summary>
 		/// The shop id is passed as text exactly as given.
 		/// </summary>

@@ -55,7 +55,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             {
                 // On an account request with no network no data is loaded, and a refresh button is
                 // offered instead; the RefreshMessage handler above reloads without this check.
-                if (NetworkService.CheckInternet() == NetworkEnum.Success)
+                if (NetworkService.CheckInternet() == NetworkEnum.Available)
                 {
                     GetUser();
                     SetPickerIndex();
@@ -120,7 +120,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
        /// </summary>
         private void EditExecute()
         {
-            if (NetworkService.CheckInternet() == NetworkEnum.Success)
+            if (NetworkService.CheckInternet() == NetworkEnum.Available)
             {
                 bool isCorrect = true;
                 // An empty e-mail only marks the field; a filled but malformed one shows a message

@@ -52,7 +52,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             // offline, asks the view to show its refresh button instead of loading.
             _getToken = MessengerService.Subscribe<AddressMessage>((message) =>
             {
-                if (NetworkService.CheckInternet() == Core.NetworkStatus.Connected)
+                if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
                 {
                     GetAddress();
                 }
@@ -135,7 +135,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         /// </summary>
         void EditExecute()
         {
-            if (NetworkService.CheckInternet() == Core.NetworkStatus.Connected)
+            if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
             {
                 // Stays true only if ConsigName, Street, Zipcode, City and Phone are all
                 // non-empty; Note is optional.

@@ -36,7 +36,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         /// </summary>
         void SendExecute()
         {
-            if (NetworkService.CheckInternet() == Core.NetworkStatus.Connected)
+            if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
             {
                 var state = true;
 

@@ -35,7 +35,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             // refresh button instead.
             _getToken = MessengerService.Subscribe<CurrentBalanceMessage>((message) =>
             {
-                if (NetworkService.CheckInternet() == Core.NetworkStatus.Connected)
+                if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
                 {
                     GetCurrentBalance();
                 }

@@ -34,7 +34,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             // Loads only when connected; otherwise asks the view to show the refresh button.
             _getToken = MessengerService.Subscribe<FromParcelMessage>((message) =>
             {
-                if (NetworkService.CheckInternet() == Core.NetworkStatus.Connected)
+                if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
                 {
                     GetParcel(RegisteredParcels);
                 }

@@ -1,7 +1,6 @@
 using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
 using Brirodor.Core.Messages;
-using Brirodor.Core.Resources;
 using Brirodor.Core.Services;
 using Brirodor.Core.ServiceModels.ModelItems;
 using Brirodor.Core.ServiceModels.Request;
@@ -44,7 +43,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             _getToken = MessengerService.Subscribe<GiftMessage>(message =>
             {
                 var value = NetworkService.CheckInternet();
-                if (value == ConnectionStates.Online)
+                if (value == Enums.NetworkEnum.Available)
                     GetGiftList();
                 else
                     MessengerService.Publish(new VisibleRefreshButtonMessage(this, true));

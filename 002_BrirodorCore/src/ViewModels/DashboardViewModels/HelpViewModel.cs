@@ -1,4 +1,3 @@
-using Brirodor.Core.Resources;
 using Brirodor.Core.Services;
 using Brirodor.Core.ViewModels.Bases;
 namespace Brirodor.Core.ViewModels.DashboardViewModels

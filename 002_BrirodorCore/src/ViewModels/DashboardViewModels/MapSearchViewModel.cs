@@ -89,7 +89,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             }, MvxReference.Weak);
             _getToken = MessengerService.Subscribe<MapSearchMessage>((message) =>
             {
-                if (NetworkService.CheckInternet() == NetworkStatus.Connected)
+                if (NetworkService.CheckInternet() == NetworkEnum.Available)
                 {
                     GetMapSearchList("1");
                 }
@@ -282,7 +282,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             }
 
             // Any selector value other than Parcelshop requests type "2".
-            GetMapSearchList(item == SelectorEnum.Parcelshop ? "1" : "2");
+            GetMapSearchList(item == SelectorEnum.ParcelShop ? "1" : "2");
         }
 
         public MvxCommand<string> SelectedItemMapCommand

@@ -38,7 +38,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             {
                 // The order-gift message only loads when online; offline it asks the view to show
                 // a refresh button instead.
-                if (NetworkService.CheckInternet() == NetworkStateEnum.Available)
+                if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
                 {
                     GetList();
                 }

@@ -38,7 +38,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             _getToken = MessengerService.Subscribe<ProvisionMessage>(message =>
             {
                 // Offline, the provision message only asks the view to show a refresh button.
-                if (NetworkService.CheckInternet() == NetworkStateEnum.Available)
+                if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
                 {
                     GetProvisionsList();
                 }
@@ -100,7 +100,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         /// </summary>
         private void SelectedParcelItemExecute(FdsParcelItem item)
         {
-            if (NetworkService.CheckInternet() == NetworkStateEnum.Available)
+            if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
             {
                 var model = ViewModelFinder.Instance.GetViewModel<PasswordViewModel>(false);
                 // The callback flag reports whether the password was confirmed; the request then

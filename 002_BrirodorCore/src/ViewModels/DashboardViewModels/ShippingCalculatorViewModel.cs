@@ -82,7 +82,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         /// </summary>
         private void CalculateExecute()
         {
-            if (NetworkService.CheckInternet() == NetworkStateEnum.Available)
+            if (NetworkService.CheckInternet() == NetworkEnum.Available)
             {
                 var availability = true;
                 // Only emptiness is checked; any non-empty text, numeric or not, passes to the

@@ -37,7 +37,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 				{
 					switch (NetworkService.CheckInternet())
 					{
-						case Enums.ConnectionStatus.Connected:
+						case NetworkEnum.Available:
 							GetParcel(RegisteredParcels);
 							break;
 						default:

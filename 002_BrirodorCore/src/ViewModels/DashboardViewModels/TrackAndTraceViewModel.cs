@@ -40,7 +40,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 				{
 					switch (NetworkService.CheckInternet())
 					{
-						case Enums.ConnectionStatus.Connected:
+						case NetworkEnum.Available:
 							GetParcel(RegisteredParcels);
 							break;
 						default:
@@ -59,7 +59,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 		{
 			switch (NetworkService.CheckInternet())
 			{
-				case Enums.ConnectionStatus.Connected:
+				case NetworkEnum.Available:
 					if (!string.IsNullOrEmpty(SearchText))
 						GetTtData(SearchText);
 					break;
@@ -73,7 +73,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 		{
 			// Only iOS shows a progress bar here, so each hide below is guarded by the same
 			// platform test.
-			if (CurrentPlatform == PlatformType.iOS)
+			if (CurrentPlatform == PlatformEnum.Ios)
 				DialogService.ShowProgressBar(SharedTextSource.GetText("Loading"));
 			
 			var body = new GetFdsPclsDatasHelper { UserId = Settings.SaveUser.UserId, PclId = pclId };
@@ -93,7 +93,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 								{
 									var jsonString = JsonConvert.SerializeObject(TrackTraceItem);
 									ShowViewModel<DetailsTrackAndTraceViewModel>(new { jsonString });
-									if (CurrentPlatform == PlatformType.iOS)
+									if (CurrentPlatform == PlatformEnum.Ios)
 										DialogService.HideProgressBar();
 								});
 						}
@@ -105,7 +105,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 						if (!string.IsNullOrEmpty(parcelStatus) && data == null)
 							DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), parcelStatus);
 
-						if (CurrentPlatform == PlatformType.iOS)
+						if (CurrentPlatform == PlatformEnum.Ios)
 							DialogService.HideProgressBar();
 					}
 				});
@@ -132,7 +132,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 		{
 			switch (NetworkService.CheckInternet())
 			{
-				case Enums.ConnectionStatus.Connected:
+				case NetworkEnum.Available:
 					if (item != null)
 						GetTtData(item.PclId);
 					break;

@@ -23,7 +23,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
             // Hungarian texts are loaded first because the no-internet message below needs shared
             // texts before any language has been chosen.
             param.Builder.LoadResources("Hungarian");
-            if (NetworkService.CheckInternet() == Connection.CONNECTION_ENABLED)
+            if (NetworkService.CheckInternet() == NetworkEnum.Available)
             {
                 IsVisibleRefreshButton = false;
                 GetCountryAndLanguages();
@@ -210,7 +210,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
             Settings.SaveFirstRun = false;
             Settings.IsAfterRegistration = false;
 
-            if (NetworkService.CheckInternet() == Connection.CONNECTION_ENABLED)
+            if (NetworkService.CheckInternet() == NetworkEnum.Available)
             {
                 IsVisibleRefreshButton = false;
 
@@ -285,7 +285,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         /// </summary>
         void RefreshExecute()
         {
-            if (NetworkService.CheckInternet() == Connection.CONNECTION_ENABLED)
+            if (NetworkService.CheckInternet() == NetworkEnum.Available)
             {
                 IsVisibleRefreshButton = false;
                 GetCountryAndLanguages();

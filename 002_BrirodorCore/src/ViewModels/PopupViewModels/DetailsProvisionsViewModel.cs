@@ -280,7 +280,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         {
             // The connectivity check runs on the worker thread. Without a connection only a
             // message is shown, and the flags stay as they were.
-            if (NetworkService.CheckInternet() == Enums.NetworkStatusEnum.Connected)
+            if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
             {
                 #region Menü eredménye
                 // Each case sets exactly one of the six flags and clears the rest. Index 5 and any

@@ -1,6 +1,5 @@
 using Brirodor.Core.Enums;
 using Brirodor.Core.Messages;
-using Brirodor.Core.Resources;
 using Brirodor.Core.ServiceModels.ModelItems;
 using Brirodor.Core.ServiceModels.Request;
 using Brirodor.Core.ServiceModels.Response;

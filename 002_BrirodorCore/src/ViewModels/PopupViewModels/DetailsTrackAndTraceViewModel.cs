@@ -7,7 +7,6 @@ using Brirodor.Core.Services;
 using Brirodor.Core.ViewModels.Bases;
 using Cirrious.MvvmCross.ViewModels;
 using Newtonsoft.Json;
-using Brirodor.Core.Resources;
 namespace Brirodor.Core.ViewModels.PopupViewModels
 {
 	/// <summary>

@@ -813,7 +813,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
         var type = string.Empty;
         // Sameday asks for list type "1"; every other selector value asks for type "2".
-        type = item == SelectorEnum.Sameday ? "1" : "2";
+        type = item == SelectorEnum.ParcelShop ? "1" : "2";
         BrirodorServiceSingleton.Instance.Service.GetPclShops(type,
        (b, data, listStatus) =>
        {

@@ -1,0 +1,10 @@
+namespace Brirodor.Core.Enums
+{
+    /// <summary>
+    /// Directions of the registered parcel lists; All is the tracking list's direction.
+    /// </summary>
+    public enum RegisteredParcelDirectionEnum
+    {
+        All = 3
+    }
+}

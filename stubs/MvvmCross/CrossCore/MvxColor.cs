@@ -1,0 +1,24 @@
+// Stand-in for MvvmCross's portable colour (Cirrious.CrossCore.UI.MvxColor).
+namespace Cirrious.CrossCore.UI
+{
+    public class MvxColor
+    {
+        public MvxColor(int red, int green, int blue, int alpha = 255)
+        {
+            R = red;
+            G = green;
+            B = blue;
+            A = alpha;
+        }
+
+        public int R { get; private set; }
+        public int G { get; private set; }
+        public int B { get; private set; }
+        public int A { get; private set; }
+
+        public int ARGB
+        {
+            get { return (A << 24) | (R << 16) | (G << 8) | B; }
+        }
+    }
+}
