@@ -55,3 +55,13 @@ namespace Cirrious.CrossCore.IoC
         }
     }
 }
+
+namespace Cirrious.CrossCore.IoC
+{
+    /// <summary>
+    /// Only its constructor is named (by the app's linker list); nothing injects through it here.
+    /// </summary>
+    public class MvxPropertyInjector
+    {
+    }
+}

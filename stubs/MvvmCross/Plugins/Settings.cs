@@ -7,3 +7,16 @@ namespace EShyMedia.MvvmCross.Plugins.Settings
         bool AddOrUpdateValue(string key, string value);
     }
 }
+
+namespace EShyMedia.MvvmCross.Plugins.Settings
+{
+    /// <summary>
+    /// The platform's setup registers the ISettings store; the loader itself registers nothing.
+    /// </summary>
+    public class PluginLoader : Cirrious.CrossCore.Plugins.IMvxPluginLoader
+    {
+        public void EnsureLoaded()
+        {
+        }
+    }
+}

@@ -139,3 +139,14 @@ namespace Cirrious.MvvmCross.ViewModels
         }
     }
 }
+
+namespace Cirrious.MvvmCross.Views
+{
+    /// <summary>
+    /// A view shown for a view model.
+    /// </summary>
+    public interface IMvxView
+    {
+        Cirrious.MvvmCross.ViewModels.IMvxViewModel ViewModel { get; set; }
+    }
+}
