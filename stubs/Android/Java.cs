@@ -17,6 +17,14 @@ namespace Android.Runtime
     {
         IntPtr Handle { get; }
     }
+
+    public static class Extensions
+    {
+        public static TResult JavaCast<TResult>(this IJavaObject instance) where TResult : class, IJavaObject
+        {
+            return (TResult)instance;
+        }
+    }
 }
 
 namespace Java.Lang

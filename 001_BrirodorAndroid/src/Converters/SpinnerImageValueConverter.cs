@@ -19,25 +19,25 @@ namespace Brirodor.Android.Converters
                 switch((LanguagesEnum)value)
                 {
                     // Languages and countries share the same flag drawables.
-                    case LanguagesEnum.English:
+                    case LanguagesEnum.EN:
                         _res = Resource.Drawable.en;
                         break;
-                    case LanguagesEnum.German:
+                    case LanguagesEnum.HU:
                         _res = Resource.Drawable.de;
                         break;
-                    case LanguagesEnum.Italian:
+                    case LanguagesEnum.SK:
 						_res = Resource.Drawable.it;
                         break;
-                    case LanguagesEnum.French:
+                    case LanguagesEnum.CZ:
 						_res = Resource.Drawable.fr;
                         break;
-                    case LanguagesEnum.Spanish:
+                    case LanguagesEnum.HR:
 						_res = Resource.Drawable.es;
                         break;
-                    case LanguagesEnum.Dutch:
+                    case LanguagesEnum.SI:
 						_res = Resource.Drawable.nl;
                         break;
-                    case LanguagesEnum.Polish:
+                    case LanguagesEnum.RO:
 						_res = Resource.Drawable.pl;
 						break;
                     default:
@@ -52,25 +52,25 @@ namespace Brirodor.Android.Converters
                 switch ((CountriesCodeEnum)value)
                 {
                     // The GB country code uses the en flag, the same one English uses.
-                    case CountriesCodeEnum.GB:
+                    case CountriesCodeEnum.EN:
 						_res = Resource.Drawable.en;                        
                         break;
-					case CountriesCodeEnum.DE:
+					case CountriesCodeEnum.HU:
 						_res = Resource.Drawable.de;
 						break;
-					case CountriesCodeEnum.IT:
+					case CountriesCodeEnum.SK:
 						_res = Resource.Drawable.it;
 						break;
-                    case CountriesCodeEnum.FR:
+                    case CountriesCodeEnum.CZ:
 						_res = Resource.Drawable.fr;
 						break;
-                    case CountriesCodeEnum.ES:
+                    case CountriesCodeEnum.HR:
 						_res = Resource.Drawable.es;
 						break;
-                    case CountriesCodeEnum.NL:
+                    case CountriesCodeEnum.SI:
 						_res = Resource.Drawable.nl;
 						break;
-                    case CountriesCodeEnum.PL:
+                    case CountriesCodeEnum.RO:
 						_res = Resource.Drawable.pl;
 						break;
                     default:
@@ -84,10 +84,10 @@ namespace Brirodor.Android.Converters
 			{
 				switch ((SelectorEnum)value)
 				{
-					case SelectorEnum.Language:
+					case SelectorEnum.ParcelShop:
 						_res = Resource.Drawable.language;
 						break;
-					case SelectorEnum.Country:
+					case SelectorEnum.Parcellocker:
 						// The country selector shows an arrow icon, not a flag.
 						_res = Resource.Drawable.buttonArrowRight;
 						break;

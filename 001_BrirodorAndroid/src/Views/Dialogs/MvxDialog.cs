@@ -30,6 +30,8 @@ namespace Brirodor.Android.Views.Dialogs
 
 		public EventHandler NegativeButtonEventHandler { get; set; }
 
+		protected T Model { get { return ViewModel as T; } }
+
 		public MvxDialog(Context context, int layoutId)
 		{
 			_layoutId = layoutId;
