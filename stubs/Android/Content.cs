@@ -55,6 +55,7 @@ namespace Android.Content
     {
         public const string InputMethodService = "input_method";
         public const string LayoutInflaterService = "layout_inflater";
+        public const string ConnectivityService = "connectivity";
 
         private static readonly InputMethodManager InputMethods = new InputMethodManager();
 
@@ -94,6 +95,8 @@ namespace Android.Content
                     return InputMethods;
                 case LayoutInflaterService:
                     return LayoutInflater.From(this);
+                case ConnectivityService:
+                    return new Android.Net.ConnectivityManager();
                 default:
                     return null;
             }
@@ -182,6 +185,22 @@ namespace Android.Content
         public bool HasExtra(string name)
         {
             return _extras.ContainsKey(name);
+        }
+
+        /// <summary>
+        /// A copy of the extras.
+        /// </summary>
+        public Android.OS.Bundle Extras
+        {
+            get
+            {
+                var extras = new Android.OS.Bundle();
+                foreach (var extra in _extras)
+                {
+                    extras.PutString(extra.Key, extra.Value);
+                }
+                return extras;
+            }
         }
     }
 
@@ -443,5 +462,27 @@ namespace Android.Content.PM
         Landscape = 0,
         Portrait = 1,
         Sensor = 4
+    }
+}
+
+namespace Android.Net
+{
+    /// <summary>
+    /// The device stand-in is always on its network.
+    /// </summary>
+    public class ConnectivityManager : Java.Lang.Object
+    {
+        public NetworkInfo ActiveNetworkInfo
+        {
+            get { return new NetworkInfo(); }
+        }
+    }
+
+    public class NetworkInfo : Java.Lang.Object
+    {
+        public bool IsConnected
+        {
+            get { return true; }
+        }
     }
 }

@@ -218,6 +218,23 @@ namespace Android.OS
 
     public class Bundle : Java.Lang.Object
     {
+        private readonly Dictionary<string, string> _values = new Dictionary<string, string>();
+
+        public ICollection<string> KeySet()
+        {
+            return _values.Keys;
+        }
+
+        public string GetString(string key)
+        {
+            string value;
+            return _values.TryGetValue(key, out value) ? value : null;
+        }
+
+        public void PutString(string key, string value)
+        {
+            _values[key] = value;
+        }
     }
 
     public interface IBinder : Android.Runtime.IJavaObject

@@ -93,6 +93,19 @@ namespace Cirrious.MvvmCross.Droid.Views
             base.OnCreate(savedInstanceState);
             MvxViewModelLoading.EnsureViewModel(this, Intent);
         }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            MvxAndroidCurrentTopActivity.Instance.Resumed(this);
+        }
+
+        protected override void OnDestroy()
+        {
+            MvxAndroidCurrentTopActivity.Instance.Destroyed(this);
+            BindingContext.ClearAllBindings();
+            base.OnDestroy();
+        }
     }
 
     public class MvxActivity<TViewModel> : MvxActivity where TViewModel : class, IMvxViewModel
@@ -140,6 +153,19 @@ namespace Cirrious.MvvmCross.Droid.Fragging
         {
             base.OnCreate(savedInstanceState);
             MvxViewModelLoading.EnsureViewModel(this, Intent);
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            MvxAndroidCurrentTopActivity.Instance.Resumed(this);
+        }
+
+        protected override void OnDestroy()
+        {
+            MvxAndroidCurrentTopActivity.Instance.Destroyed(this);
+            BindingContext.ClearAllBindings();
+            base.OnDestroy();
         }
     }
 }
@@ -192,6 +218,12 @@ namespace Cirrious.MvvmCross.Droid.FullFragging.Fragments
         {
             _inflater = inflater;
             return base.OnCreateView(inflater, container, savedInstanceState);
+        }
+
+        public override void OnDestroyView()
+        {
+            BindingContext.ClearAllBindings();
+            base.OnDestroyView();
         }
     }
 

@@ -202,6 +202,7 @@ namespace Brirodor.Server
             }
             var controller = Str(r, "controller");
             var cmd = Str(r, "cmd");
+            Console.WriteLine(controller + "/" + cmd);
             switch (controller + "/" + cmd)
             {
                 case "/appInit": return AppInit(baseUrl);

@@ -51,6 +51,17 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Target
     }
 }
 
+namespace Cirrious.MvvmCross.Binding.Bindings.Target.Construction
+{
+    /// <summary>
+    /// The setup's place for the app's own target bindings, by view type and target name.
+    /// </summary>
+    public interface IMvxTargetBindingFactoryRegistry
+    {
+        void RegisterCustomBindingFactory<TView>(string customName, Func<TView, IMvxTargetBinding> creator) where TView : class;
+    }
+}
+
 namespace Cirrious.MvvmCross.Binding.BindingContext
 {
     public interface IMvxBindingContext

@@ -1,4 +1,4 @@
-// Stand-in for MvvmCross's portable colour (Cirrious.CrossCore.UI.MvxColor).
+// Stand-in for MvvmCross's portable colour and visibility (Cirrious.CrossCore.UI).
 namespace Cirrious.CrossCore.UI
 {
     public class MvxColor
@@ -20,5 +20,14 @@ namespace Cirrious.CrossCore.UI
         {
             get { return (A << 24) | (R << 16) | (G << 8) | B; }
         }
+    }
+
+    /// <summary>
+    /// Portable visibility, which the platform turns into its own.
+    /// </summary>
+    public enum MvxVisibility
+    {
+        Visible,
+        Collapsed
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for MvvmCross's value converters (Cirrious.CrossCore.Converters).
+// Stand-in for MvvmCross's value converters and their registry (Cirrious.CrossCore.Converters).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace Cirrious.CrossCore.Converters
@@ -62,6 +63,35 @@ namespace Cirrious.CrossCore.Converters
         protected virtual TFrom ConvertBack(TTo value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();
+        }
+    }
+
+    public interface IMvxValueConverterRegistry
+    {
+        void AddOrOverwrite(string name, IMvxValueConverter converter);
+    }
+
+    public interface IMvxValueConverterLookup
+    {
+        IMvxValueConverter Find(string name);
+    }
+
+    /// <summary>
+    /// The converters bindings name, by name.
+    /// </summary>
+    public class MvxValueConverterRegistry : IMvxValueConverterRegistry, IMvxValueConverterLookup
+    {
+        private readonly Dictionary<string, IMvxValueConverter> _converters = new Dictionary<string, IMvxValueConverter>();
+
+        public void AddOrOverwrite(string name, IMvxValueConverter converter)
+        {
+            _converters[name] = converter;
+        }
+
+        public IMvxValueConverter Find(string name)
+        {
+            IMvxValueConverter converter;
+            return _converters.TryGetValue(name, out converter) ? converter : null;
         }
     }
 }

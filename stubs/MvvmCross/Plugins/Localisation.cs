@@ -1,6 +1,9 @@
 // Stand-in for MvvmCross's Localization and JsonLocalisation plug-in: texts by namespace, file and key, loaded from JSON resources.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Cirrious.CrossCore;
+using Cirrious.CrossCore.Converters;
 using Cirrious.CrossCore.Plugins;
 using Cirrious.MvvmCross.Localization;
 using Cirrious.MvvmCross.Plugins.ResourceLoader;
@@ -38,6 +41,18 @@ namespace Cirrious.MvvmCross.Localization
         public string GetText(string name, params object[] formatArgs)
         {
             return string.Format(GetText(name), formatArgs);
+        }
+    }
+
+    /// <summary>
+    /// The text of the key given as parameter, from the bound language binder.
+    /// </summary>
+    public class MvxLanguageConverter : MvxValueConverter
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var binder = value as IMvxLanguageBinder;
+            return binder == null ? null : binder.GetText((string)parameter);
         }
     }
 }
@@ -135,10 +150,14 @@ namespace Cirrious.MvvmCross.Plugins.JsonLocalisation
         }
     }
 
+    /// <summary>
+    /// Registers the Language converter, which layouts use for their texts.
+    /// </summary>
     public class PluginLoader : IMvxPluginLoader
     {
         public void EnsureLoaded()
         {
+            Mvx.Resolve<IMvxValueConverterRegistry>().AddOrOverwrite("Language", new MvxLanguageConverter());
         }
     }
 }

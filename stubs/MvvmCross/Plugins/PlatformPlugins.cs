@@ -1,15 +1,20 @@
-// Stand-in for the portable loaders of MvvmCross's Color, Visibility, Location and ResourceLoader plug-ins, whose parts live on the platform.
+// Stand-in for MvvmCross's Color, Visibility, Location and ResourceLoader plug-ins: their portable loaders, and the Visibility converters.
+using System.Globalization;
+using Cirrious.CrossCore;
+using Cirrious.CrossCore.Converters;
 using Cirrious.CrossCore.Plugins;
+using Cirrious.CrossCore.UI;
 
 namespace Cirrious.MvvmCross.Plugins.Color
 {
     /// <summary>
-    /// The plug-in's converters are the platform's; the loader itself registers nothing.
+    /// The plug-in's NativeColor converter is the platform's.
     /// </summary>
     public class PluginLoader : IMvxPluginLoader
     {
         public void EnsureLoaded()
         {
+            Mvx.Resolve<IMvxPluginManager>().EnsurePlatformAdaptionLoaded<PluginLoader>();
         }
     }
 }
@@ -17,12 +22,39 @@ namespace Cirrious.MvvmCross.Plugins.Color
 namespace Cirrious.MvvmCross.Plugins.Visibility
 {
     /// <summary>
-    /// The plug-in's converters are the platform's; the loader itself registers nothing.
+    /// Registers the Visibility and InvertedVisibility converters.
     /// </summary>
     public class PluginLoader : IMvxPluginLoader
     {
         public void EnsureLoaded()
         {
+            var registry = Mvx.Resolve<IMvxValueConverterRegistry>();
+            registry.AddOrOverwrite("Visibility", new MvxVisibilityValueConverter());
+            registry.AddOrOverwrite("InvertedVisibility", new MvxInvertedVisibilityValueConverter());
+        }
+    }
+
+    /// <summary>
+    /// True, or any other value than false and null, shows the view; false and null collapse it.
+    /// </summary>
+    public class MvxVisibilityValueConverter : MvxValueConverter
+    {
+        public override object Convert(object value, System.Type targetType, object parameter, CultureInfo culture)
+        {
+            return IsVisible(value) ? MvxVisibility.Visible : MvxVisibility.Collapsed;
+        }
+
+        protected virtual bool IsVisible(object value)
+        {
+            return value is bool ? (bool)value : value != null;
+        }
+    }
+
+    public class MvxInvertedVisibilityValueConverter : MvxVisibilityValueConverter
+    {
+        protected override bool IsVisible(object value)
+        {
+            return !base.IsVisible(value);
         }
     }
 }
@@ -43,12 +75,13 @@ namespace Cirrious.MvvmCross.Plugins.Location
 namespace Cirrious.MvvmCross.Plugins.ResourceLoader
 {
     /// <summary>
-    /// The platform's setup registers the IMvxResourceLoader; the loader itself registers nothing.
+    /// The IMvxResourceLoader is the platform's.
     /// </summary>
     public class PluginLoader : IMvxPluginLoader
     {
         public void EnsureLoaded()
         {
+            Mvx.Resolve<IMvxPluginManager>().EnsurePlatformAdaptionLoaded<PluginLoader>();
         }
     }
 }

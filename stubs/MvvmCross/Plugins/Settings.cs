@@ -11,12 +11,13 @@ namespace EShyMedia.MvvmCross.Plugins.Settings
 namespace EShyMedia.MvvmCross.Plugins.Settings
 {
     /// <summary>
-    /// The platform's setup registers the ISettings store; the loader itself registers nothing.
+    /// The ISettings store is the platform's.
     /// </summary>
     public class PluginLoader : Cirrious.CrossCore.Plugins.IMvxPluginLoader
     {
         public void EnsureLoaded()
         {
+            Cirrious.CrossCore.Mvx.Resolve<Cirrious.CrossCore.Plugins.IMvxPluginManager>().EnsurePlatformAdaptionLoaded<PluginLoader>();
         }
     }
 }
