@@ -108,7 +108,11 @@ namespace Brirodor.Device
                     }
                     break;
                 case "pick":
-                    Pick(Find(parts, 3), parts.Length > 2 ? int.Parse(parts[2]) : 0);
+                    var picked = Find(parts, 3);
+                    if (picked != null)
+                    {
+                        Pick(picked, parts.Length > 2 ? int.Parse(parts[2]) : 0);
+                    }
                     break;
                 case "back":
                     var dialog = StandInSystem.ShowingDialogs.LastOrDefault();
@@ -130,12 +134,27 @@ namespace Brirodor.Device
             }
         }
 
+        /// <summary>
+        /// Picks a list's or spinner's row, a suggestion, or a marker on a map (or on the map in a
+        /// container).
+        /// </summary>
         private static void Pick(View view, int row)
         {
             var spinner = view as Spinner;
             var list = view as AdapterView;
             var complete = view as AutoCompleteTextView;
-            if (spinner != null)
+            var map = Shown(view).OfType<MapView>().FirstOrDefault();
+            var rows = map != null ? StandInSystem.Markers(StandInSystem.MapOf(map)).Count : list != null ? list.Count : int.MaxValue;
+            if (row < 0 || row >= rows)
+            {
+                Console.WriteLine("no row " + row);
+            }
+            else if (map != null)
+            {
+                var googleMap = StandInSystem.MapOf(map);
+                StandInSystem.ClickMarker(googleMap, StandInSystem.Markers(googleMap)[row]);
+            }
+            else if (spinner != null)
             {
                 spinner.SetSelection(row);
             }
