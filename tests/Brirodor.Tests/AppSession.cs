@@ -20,6 +20,7 @@ namespace Brirodor.Tests
         private static readonly string Build = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd('/')));
         private readonly StringBuilder _serverLog = new StringBuilder();
         private readonly StringBuilder _screen = new StringBuilder();
+        private readonly FileStream _portLock = LockPort();
         private Process _server;
         private Process _device;
 
@@ -95,6 +96,25 @@ namespace Brirodor.Tests
             if (Directory.Exists(DataFolder))
             {
                 Directory.Delete(DataFolder, true);
+            }
+            _portLock.Dispose();
+        }
+
+        /// <summary>
+        /// The app's service address is fixed, so sessions, from any checkout, take turns.
+        /// </summary>
+        private static FileStream LockPort()
+        {
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(Path.Combine(Path.GetTempPath(), "brirodor-5080.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException)
+                {
+                    Thread.Sleep(100);
+                }
             }
         }
 
