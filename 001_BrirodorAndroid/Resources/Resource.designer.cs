@@ -71,8 +71,10 @@ namespace Brirodor.Android
 			public const int allowAccountWebView = 2131099650;
 			// aapt resource value: 0x7F060003
 			public const int allowWebView = 2131099651;
-			// aapt resource value: 0x7F060040
-			public const int cancelButton = 2131099712;
+			// aapt resource value: 0x7F060046
+			public const int cancelButton = 2131099718;
+			// aapt resource value: 0x7F060032
+			public const int clearButton = 2131099698;
 			// aapt resource value: 0x7F06001E
 			public const int cointValueTextView = 2131099678;
 			// aapt resource value: 0x7F06000B
@@ -85,32 +87,38 @@ namespace Brirodor.Android
 			public const int countrySpinner = 2131099654;
 			// aapt resource value: 0x7F06000C
 			public const int dateSpinner = 2131099660;
-			// aapt resource value: 0x7F060043
-			public const int deCountry = 2131099715;
+			// aapt resource value: 0x7F060049
+			public const int deCountry = 2131099721;
 			// aapt resource value: 0x7F060005
 			public const int declineButton = 2131099653;
 			// aapt resource value: 0x7F060020
 			public const int descriptionTextView = 2131099680;
+			// aapt resource value: 0x7F060036
+			public const int detailsName = 2131099702;
 			// aapt resource value: 0x7F06001C
 			public const int dialogCancelButton = 2131099676;
 			// aapt resource value: 0x7F060018
 			public const int dialogInflater = 2131099672;
 			// aapt resource value: 0x7F06001A
 			public const int dialogLayout = 2131099674;
-			// aapt resource value: 0x7F060036
-			public const int dialogLogo = 2131099702;
+			// aapt resource value: 0x7F06003C
+			public const int dialogLogo = 2131099708;
 			// aapt resource value: 0x7F060019
 			public const int dialogOk = 2131099673;
 			// aapt resource value: 0x7F06001B
 			public const int dialogOkButton = 2131099675;
-			// aapt resource value: 0x7F060037
-			public const int dialogText1 = 2131099703;
-			// aapt resource value: 0x7F060038
-			public const int dialogText2 = 2131099704;
-			// aapt resource value: 0x7F06003C
-			public const int emailEdit = 2131099708;
 			// aapt resource value: 0x7F06003D
-			public const int emailError = 2131099709;
+			public const int dialogText1 = 2131099709;
+			// aapt resource value: 0x7F06003E
+			public const int dialogText2 = 2131099710;
+			// aapt resource value: 0x7F060042
+			public const int emailEdit = 2131099714;
+			// aapt resource value: 0x7F060043
+			public const int emailError = 2131099715;
+			// aapt resource value: 0x7F060038
+			public const int emptyText = 2131099704;
+			// aapt resource value: 0x7F060031
+			public const int findButton = 2131099697;
 			// aapt resource value: 0x7F060021
 			public const int giftLabel = 2131099681;
 			// aapt resource value: 0x7F06001F
@@ -121,8 +129,8 @@ namespace Brirodor.Android
 			public const int languageSpinner = 2131099655;
 			// aapt resource value: 0x7F060001
 			public const int languagesSpinner = 2131099649;
-			// aapt resource value: 0x7F060033
-			public const int listFragment = 2131099699;
+			// aapt resource value: 0x7F060037
+			public const int listFragment = 2131099703;
 			// aapt resource value: 0x7F060016
 			public const int listLayout = 2131099670;
 			// aapt resource value: 0x7F060024
@@ -135,8 +143,8 @@ namespace Brirodor.Android
 			public const int map = 2131099669;
 			// aapt resource value: 0x7F060030
 			public const int mapEditText = 2131099696;
-			// aapt resource value: 0x7F060032
-			public const int mapFragment = 2131099698;
+			// aapt resource value: 0x7F060035
+			public const int mapFragment = 2131099701;
 			// aapt resource value: 0x7F060011
 			public const int mapLabel = 2131099665;
 			// aapt resource value: 0x7F060014
@@ -145,30 +153,30 @@ namespace Brirodor.Android
 			public const int mapListLabel = 2131099666;
 			// aapt resource value: 0x7F06000A
 			public const int menuImageView = 2131099658;
-			// aapt resource value: 0x7F060034
-			public const int menuListView = 2131099700;
-			// aapt resource value: 0x7F060035
-			public const int newsWebView = 2131099701;
+			// aapt resource value: 0x7F06003A
+			public const int menuListView = 2131099706;
+			// aapt resource value: 0x7F06003B
+			public const int newsWebView = 2131099707;
 			// aapt resource value: 0x7F060008
 			public const int nextButton = 2131099656;
 			// aapt resource value: 0x7F060017
 			public const int parentLayout = 2131099671;
-			// aapt resource value: 0x7F06003E
-			public const int passwordAgainEdit = 2131099710;
-			// aapt resource value: 0x7F06003F
-			public const int passwordAgainError = 2131099711;
+			// aapt resource value: 0x7F060044
+			public const int passwordAgainEdit = 2131099716;
+			// aapt resource value: 0x7F060045
+			public const int passwordAgainError = 2131099717;
 			// aapt resource value: 0x7F060029
 			public const int passwordEdit = 2131099689;
 			// aapt resource value: 0x7F06002A
 			public const int passwordError = 2131099690;
-			// aapt resource value: 0x7F060042
-			public const int poCountry = 2131099714;
-			// aapt resource value: 0x7F060039
-			public const int ratingHeader = 2131099705;
-			// aapt resource value: 0x7F06003A
-			public const int ratingText = 2131099706;
-			// aapt resource value: 0x7F06003B
-			public const int ratingValue = 2131099707;
+			// aapt resource value: 0x7F060048
+			public const int poCountry = 2131099720;
+			// aapt resource value: 0x7F06003F
+			public const int ratingHeader = 2131099711;
+			// aapt resource value: 0x7F060040
+			public const int ratingText = 2131099712;
+			// aapt resource value: 0x7F060041
+			public const int ratingValue = 2131099713;
 			// aapt resource value: 0x7F060009
 			public const int refreshButton = 2131099657;
 			// aapt resource value: 0x7F06002D
@@ -185,14 +193,18 @@ namespace Brirodor.Android
 			public const int searchIcon = 2131099661;
 			// aapt resource value: 0x7F06000F
 			public const int searchTextView = 2131099663;
+			// aapt resource value: 0x7F060034
+			public const int selectButton = 2131099700;
 			// aapt resource value: 0x7F060010
 			public const int selectorSpinner = 2131099664;
 			// aapt resource value: 0x7F060022
 			public const int serviceLabel = 2131099682;
-			// aapt resource value: 0x7F060031
-			public const int spinner = 2131099697;
-			// aapt resource value: 0x7F060041
-			public const int transferTime = 2131099713;
+			// aapt resource value: 0x7F060039
+			public const int shopListView = 2131099705;
+			// aapt resource value: 0x7F060033
+			public const int spinner = 2131099699;
+			// aapt resource value: 0x7F060047
+			public const int transferTime = 2131099719;
 			// aapt resource value: 0x7F060027
 			public const int userNameEdit = 2131099687;
 			// aapt resource value: 0x7F060028
@@ -278,11 +290,13 @@ namespace Brirodor.Android
 			// aapt resource value: 0x7F030023
 			public const int ShippingCalculatorView = 2130903075;
 			// aapt resource value: 0x7F030024
-			public const int ToParcelView = 2130903076;
+			public const int shop_item = 2130903076;
 			// aapt resource value: 0x7F030025
-			public const int TrackAndTraceView = 2130903077;
+			public const int ToParcelView = 2130903077;
 			// aapt resource value: 0x7F030026
-			public const int TypePassword = 2130903078;
+			public const int TrackAndTraceView = 2130903078;
+			// aapt resource value: 0x7F030027
+			public const int TypePassword = 2130903079;
 		}
 
 		public partial class String

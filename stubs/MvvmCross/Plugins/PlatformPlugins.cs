@@ -35,7 +35,8 @@ namespace Cirrious.MvvmCross.Plugins.Visibility
     }
 
     /// <summary>
-    /// True, or any other value than false and null, shows the view; false and null collapse it.
+    /// True, a count other than 0, or any other value than false and null, shows the view; false,
+    /// 0 and null collapse it.
     /// </summary>
     public class MvxVisibilityValueConverter : MvxValueConverter
     {
@@ -46,7 +47,7 @@ namespace Cirrious.MvvmCross.Plugins.Visibility
 
         protected virtual bool IsVisible(object value)
         {
-            return value is bool ? (bool)value : value != null;
+            return value is bool ? (bool)value : value is int ? (int)value != 0 : value != null;
         }
     }
 
