@@ -147,7 +147,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 // The item is passed as JSON because navigation parameters carry only simple
                 // values.
                 var value = JsonConvert.SerializeObject(item);
-                ShowViewModel<GiftOrServiceDetailViewModel>(new { gItem = value });
+                ShowViewModel<GiftOrServiceDetailViewModel>(new { gift = value });
             }
         }
 
