@@ -29,6 +29,8 @@ namespace Android
             public const int Button2 = 0x0102001a;
             public const int Button3 = 0x0102001b;
             public const int Custom = 0x0102002b;
+            // Not public: the picker in a DatePickerDialog.
+            public const int DatePicker = 0x0102023b;
         }
     }
 }

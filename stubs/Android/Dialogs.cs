@@ -270,7 +270,7 @@ namespace Android.App
         public DatePickerDialog(Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth)
             : base(context)
         {
-            DatePicker = new DatePicker(context);
+            DatePicker = new DatePicker(context) { Id = Android.Resource.Id.DatePicker };
             DatePicker.UpdateDate(year, monthOfYear, dayOfMonth);
             SetView(DatePicker);
             SetButton((int)DialogButtonType.Positive, "OK", (sender, args) =>

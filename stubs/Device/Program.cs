@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -93,11 +94,24 @@ namespace Brirodor.Device
             switch (parts[0])
             {
                 case "type":
-                    var text = Find(parts, 2) as TextView;
+                    var typed = Find(parts, 2);
+                    var text = typed as TextView;
+                    DateTime date;
                     if (text != null)
                     {
                         text.RequestFocus();
                         text.Text = parts.Length > 2 ? parts[2] : string.Empty;
+                    }
+                    else if (typed is DatePicker)
+                    {
+                        if (parts.Length > 2 && DateTime.TryParseExact(parts[2], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                        {
+                            ((DatePicker)typed).UpdateDate(date.Year, date.Month - 1, date.Day);
+                        }
+                        else
+                        {
+                            Console.WriteLine("a date is typed as yyyy-MM-dd");
+                        }
                     }
                     break;
                 case "tap":
@@ -273,6 +287,10 @@ namespace Brirodor.Device
             if (text != null)
             {
                 line.Append(" \"").Append(text.Text).Append('"');
+            }
+            else if (view is DatePicker)
+            {
+                line.Append(" \"").Append(((DatePicker)view).DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)).Append('"');
             }
             else if (view.Id == View.NoId && list == null && web == null && map == null)
             {
