@@ -71,10 +71,18 @@ namespace Brirodor.Android
 			public const int allowAccountWebView = 2131099650;
 			// aapt resource value: 0x7F060003
 			public const int allowWebView = 2131099651;
-			// aapt resource value: 0x7F060040
-			public const int cancelButton = 2131099712;
-			// aapt resource value: 0x7F06001E
-			public const int cointValueTextView = 2131099678;
+			// aapt resource value: 0x7F06002B
+			public const int amountEdit = 2131099691;
+			// aapt resource value: 0x7F060029
+			public const int buyButton = 2131099689;
+			// aapt resource value: 0x7F06002A
+			public const int cancelButton = 2131099690;
+			// aapt resource value: 0x7F060024
+			public const int cityEdit = 2131099684;
+			// aapt resource value: 0x7F060025
+			public const int cityError = 2131099685;
+			// aapt resource value: 0x7F06002D
+			public const int cointValueTextView = 2131099693;
 			// aapt resource value: 0x7F06000B
 			public const int contentFrame = 2131099659;
 			// aapt resource value: 0x7F060013
@@ -85,58 +93,84 @@ namespace Brirodor.Android
 			public const int countrySpinner = 2131099654;
 			// aapt resource value: 0x7F06000C
 			public const int dateSpinner = 2131099660;
-			// aapt resource value: 0x7F060043
-			public const int deCountry = 2131099715;
+			// aapt resource value: 0x7F06006B
+			public const int deCountry = 2131099755;
 			// aapt resource value: 0x7F060005
 			public const int declineButton = 2131099653;
-			// aapt resource value: 0x7F060020
-			public const int descriptionTextView = 2131099680;
+			// aapt resource value: 0x7F06001D
+			public const int defaultAddressCheck = 2131099677;
+			// aapt resource value: 0x7F060050
+			public const int defaultFromCheck = 2131099728;
+			// aapt resource value: 0x7F06005D
+			public const int defaultToCheck = 2131099741;
+			// aapt resource value: 0x7F06002F
+			public const int descriptionTextView = 2131099695;
 			// aapt resource value: 0x7F06001C
 			public const int dialogCancelButton = 2131099676;
 			// aapt resource value: 0x7F060018
 			public const int dialogInflater = 2131099672;
 			// aapt resource value: 0x7F06001A
 			public const int dialogLayout = 2131099674;
-			// aapt resource value: 0x7F060036
-			public const int dialogLogo = 2131099702;
+			// aapt resource value: 0x7F060046
+			public const int dialogLogo = 2131099718;
 			// aapt resource value: 0x7F060019
 			public const int dialogOk = 2131099673;
 			// aapt resource value: 0x7F06001B
 			public const int dialogOkButton = 2131099675;
-			// aapt resource value: 0x7F060037
-			public const int dialogText1 = 2131099703;
-			// aapt resource value: 0x7F060038
-			public const int dialogText2 = 2131099704;
-			// aapt resource value: 0x7F06003C
-			public const int emailEdit = 2131099708;
-			// aapt resource value: 0x7F06003D
-			public const int emailError = 2131099709;
-			// aapt resource value: 0x7F060021
-			public const int giftLabel = 2131099681;
-			// aapt resource value: 0x7F06001F
-			public const int itemNameTextView = 2131099679;
-			// aapt resource value: 0x7F06001D
-			public const int ivPicture = 2131099677;
+			// aapt resource value: 0x7F060047
+			public const int dialogText1 = 2131099719;
+			// aapt resource value: 0x7F060048
+			public const int dialogText2 = 2131099720;
+			// aapt resource value: 0x7F06004C
+			public const int emailEdit = 2131099724;
+			// aapt resource value: 0x7F06004D
+			public const int emailError = 2131099725;
+			// aapt resource value: 0x7F060057
+			public const int fromCityEdit = 2131099735;
+			// aapt resource value: 0x7F060058
+			public const int fromCityError = 2131099736;
+			// aapt resource value: 0x7F060051
+			public const int fromNameEdit = 2131099729;
+			// aapt resource value: 0x7F060052
+			public const int fromNameError = 2131099730;
+			// aapt resource value: 0x7F060059
+			public const int fromPhoneEdit = 2131099737;
+			// aapt resource value: 0x7F06005A
+			public const int fromPhoneError = 2131099738;
+			// aapt resource value: 0x7F060053
+			public const int fromStreetEdit = 2131099731;
+			// aapt resource value: 0x7F060054
+			public const int fromStreetError = 2131099732;
+			// aapt resource value: 0x7F060055
+			public const int fromZipEdit = 2131099733;
+			// aapt resource value: 0x7F060056
+			public const int fromZipError = 2131099734;
+			// aapt resource value: 0x7F060030
+			public const int giftLabel = 2131099696;
+			// aapt resource value: 0x7F06002E
+			public const int itemNameTextView = 2131099694;
+			// aapt resource value: 0x7F06002C
+			public const int ivPicture = 2131099692;
 			// aapt resource value: 0x7F060007
 			public const int languageSpinner = 2131099655;
 			// aapt resource value: 0x7F060001
 			public const int languagesSpinner = 2131099649;
-			// aapt resource value: 0x7F060033
-			public const int listFragment = 2131099699;
+			// aapt resource value: 0x7F060042
+			public const int listFragment = 2131099714;
 			// aapt resource value: 0x7F060016
 			public const int listLayout = 2131099670;
-			// aapt resource value: 0x7F060024
-			public const int listView = 2131099684;
-			// aapt resource value: 0x7F060025
-			public const int listView2 = 2131099685;
-			// aapt resource value: 0x7F06002C
-			public const int loginButton = 2131099692;
+			// aapt resource value: 0x7F060033
+			public const int listView = 2131099699;
+			// aapt resource value: 0x7F060034
+			public const int listView2 = 2131099700;
+			// aapt resource value: 0x7F06003B
+			public const int loginButton = 2131099707;
 			// aapt resource value: 0x7F060015
 			public const int map = 2131099669;
-			// aapt resource value: 0x7F060030
-			public const int mapEditText = 2131099696;
-			// aapt resource value: 0x7F060032
-			public const int mapFragment = 2131099698;
+			// aapt resource value: 0x7F06003F
+			public const int mapEditText = 2131099711;
+			// aapt resource value: 0x7F060041
+			public const int mapFragment = 2131099713;
 			// aapt resource value: 0x7F060011
 			public const int mapLabel = 2131099665;
 			// aapt resource value: 0x7F060014
@@ -145,62 +179,108 @@ namespace Brirodor.Android
 			public const int mapListLabel = 2131099666;
 			// aapt resource value: 0x7F06000A
 			public const int menuImageView = 2131099658;
-			// aapt resource value: 0x7F060034
-			public const int menuListView = 2131099700;
-			// aapt resource value: 0x7F060035
-			public const int newsWebView = 2131099701;
+			// aapt resource value: 0x7F060043
+			public const int menuListView = 2131099715;
+			// aapt resource value: 0x7F06001E
+			public const int nameEdit = 2131099678;
+			// aapt resource value: 0x7F06001F
+			public const int nameError = 2131099679;
+			// aapt resource value: 0x7F060044
+			public const int newsWebView = 2131099716;
 			// aapt resource value: 0x7F060008
 			public const int nextButton = 2131099656;
+			// aapt resource value: 0x7F060068
+			public const int noteEdit = 2131099752;
+			// aapt resource value: 0x7F060045
+			public const int orderListView = 2131099717;
 			// aapt resource value: 0x7F060017
 			public const int parentLayout = 2131099671;
-			// aapt resource value: 0x7F06003E
-			public const int passwordAgainEdit = 2131099710;
-			// aapt resource value: 0x7F06003F
-			public const int passwordAgainError = 2131099711;
-			// aapt resource value: 0x7F060029
-			public const int passwordEdit = 2131099689;
-			// aapt resource value: 0x7F06002A
-			public const int passwordError = 2131099690;
-			// aapt resource value: 0x7F060042
-			public const int poCountry = 2131099714;
+			// aapt resource value: 0x7F06004E
+			public const int passwordAgainEdit = 2131099726;
+			// aapt resource value: 0x7F06004F
+			public const int passwordAgainError = 2131099727;
+			// aapt resource value: 0x7F060038
+			public const int passwordEdit = 2131099704;
 			// aapt resource value: 0x7F060039
-			public const int ratingHeader = 2131099705;
-			// aapt resource value: 0x7F06003A
-			public const int ratingText = 2131099706;
-			// aapt resource value: 0x7F06003B
-			public const int ratingValue = 2131099707;
+			public const int passwordError = 2131099705;
+			// aapt resource value: 0x7F060026
+			public const int phoneEdit = 2131099686;
+			// aapt resource value: 0x7F060027
+			public const int phoneError = 2131099687;
+			// aapt resource value: 0x7F06006A
+			public const int poCountry = 2131099754;
+			// aapt resource value: 0x7F060049
+			public const int ratingHeader = 2131099721;
+			// aapt resource value: 0x7F06004A
+			public const int ratingText = 2131099722;
+			// aapt resource value: 0x7F06004B
+			public const int ratingValue = 2131099723;
 			// aapt resource value: 0x7F060009
 			public const int refreshButton = 2131099657;
-			// aapt resource value: 0x7F06002D
-			public const int registrationButton = 2131099693;
-			// aapt resource value: 0x7F06002B
-			public const int rememberMeCheck = 2131099691;
+			// aapt resource value: 0x7F06003C
+			public const int registrationButton = 2131099708;
+			// aapt resource value: 0x7F06003A
+			public const int rememberMeCheck = 2131099706;
+			// aapt resource value: 0x7F060028
+			public const int saveAddressCheck = 2131099688;
+			// aapt resource value: 0x7F06005B
+			public const int saveFromCheck = 2131099739;
+			// aapt resource value: 0x7F060069
+			public const int saveToCheck = 2131099753;
 			// aapt resource value: 0x7F06000E
 			public const int searchBox = 2131099662;
-			// aapt resource value: 0x7F06002F
-			public const int searchBoxLayout = 2131099695;
-			// aapt resource value: 0x7F06002E
-			public const int searchButton = 2131099694;
+			// aapt resource value: 0x7F06003E
+			public const int searchBoxLayout = 2131099710;
+			// aapt resource value: 0x7F06003D
+			public const int searchButton = 2131099709;
 			// aapt resource value: 0x7F06000D
 			public const int searchIcon = 2131099661;
 			// aapt resource value: 0x7F06000F
 			public const int searchTextView = 2131099663;
 			// aapt resource value: 0x7F060010
 			public const int selectorSpinner = 2131099664;
-			// aapt resource value: 0x7F060022
-			public const int serviceLabel = 2131099682;
 			// aapt resource value: 0x7F060031
-			public const int spinner = 2131099697;
-			// aapt resource value: 0x7F060041
-			public const int transferTime = 2131099713;
-			// aapt resource value: 0x7F060027
-			public const int userNameEdit = 2131099687;
-			// aapt resource value: 0x7F060028
-			public const int userNameError = 2131099688;
+			public const int serviceLabel = 2131099697;
+			// aapt resource value: 0x7F060040
+			public const int spinner = 2131099712;
+			// aapt resource value: 0x7F060020
+			public const int streetEdit = 2131099680;
+			// aapt resource value: 0x7F060021
+			public const int streetError = 2131099681;
+			// aapt resource value: 0x7F060064
+			public const int toCityEdit = 2131099748;
+			// aapt resource value: 0x7F060065
+			public const int toCityError = 2131099749;
+			// aapt resource value: 0x7F06005E
+			public const int toNameEdit = 2131099742;
+			// aapt resource value: 0x7F06005F
+			public const int toNameError = 2131099743;
+			// aapt resource value: 0x7F060066
+			public const int toPhoneEdit = 2131099750;
+			// aapt resource value: 0x7F060067
+			public const int toPhoneError = 2131099751;
+			// aapt resource value: 0x7F060060
+			public const int toStreetEdit = 2131099744;
+			// aapt resource value: 0x7F060061
+			public const int toStreetError = 2131099745;
+			// aapt resource value: 0x7F060062
+			public const int toZipEdit = 2131099746;
+			// aapt resource value: 0x7F060063
+			public const int toZipError = 2131099747;
+			// aapt resource value: 0x7F06005C
+			public const int transferTime = 2131099740;
+			// aapt resource value: 0x7F060036
+			public const int userNameEdit = 2131099702;
+			// aapt resource value: 0x7F060037
+			public const int userNameError = 2131099703;
+			// aapt resource value: 0x7F060032
+			public const int viewPager = 2131099698;
+			// aapt resource value: 0x7F060035
+			public const int wvHelp = 2131099701;
+			// aapt resource value: 0x7F060022
+			public const int zipEdit = 2131099682;
 			// aapt resource value: 0x7F060023
-			public const int viewPager = 2131099683;
-			// aapt resource value: 0x7F060026
-			public const int wvHelp = 2131099686;
+			public const int zipError = 2131099683;
 		}
 
 		public partial class Layout
@@ -262,27 +342,29 @@ namespace Brirodor.Android
 			// aapt resource value: 0x7F03001B
 			public const int NewsView = 2130903067;
 			// aapt resource value: 0x7F03001C
-			public const int OrdersGiftView = 2130903068;
+			public const int order_item = 2130903068;
 			// aapt resource value: 0x7F03001D
-			public const int Popup = 2130903069;
+			public const int OrdersGiftView = 2130903069;
 			// aapt resource value: 0x7F03001E
-			public const int ProvisionsView = 2130903070;
+			public const int Popup = 2130903070;
 			// aapt resource value: 0x7F03001F
-			public const int RatingBox = 2130903071;
+			public const int ProvisionsView = 2130903071;
 			// aapt resource value: 0x7F030020
-			public const int RegistrationView = 2130903072;
+			public const int RatingBox = 2130903072;
 			// aapt resource value: 0x7F030021
-			public const int SearchItem = 2130903073;
+			public const int RegistrationView = 2130903073;
 			// aapt resource value: 0x7F030022
-			public const int ServiceAllowView = 2130903074;
+			public const int SearchItem = 2130903074;
 			// aapt resource value: 0x7F030023
-			public const int ShippingCalculatorView = 2130903075;
+			public const int ServiceAllowView = 2130903075;
 			// aapt resource value: 0x7F030024
-			public const int ToParcelView = 2130903076;
+			public const int ShippingCalculatorView = 2130903076;
 			// aapt resource value: 0x7F030025
-			public const int TrackAndTraceView = 2130903077;
+			public const int ToParcelView = 2130903077;
 			// aapt resource value: 0x7F030026
-			public const int TypePassword = 2130903078;
+			public const int TrackAndTraceView = 2130903078;
+			// aapt resource value: 0x7F030027
+			public const int TypePassword = 2130903079;
 		}
 
 		public partial class String
