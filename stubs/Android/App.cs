@@ -270,6 +270,11 @@ namespace Android.App
 
         public static string DataFolder { get; set; }
 
+        /// <summary>
+        /// The device is off its network (no active network) while set.
+        /// </summary>
+        public static bool Offline { get; set; }
+
         public static IList<Activity> Activities
         {
             get { lock (Stack) { return Stack.ToList(); } }

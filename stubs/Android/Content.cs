@@ -468,13 +468,13 @@ namespace Android.Content.PM
 namespace Android.Net
 {
     /// <summary>
-    /// The device stand-in is always on its network.
+    /// The device stand-in is on its network unless the device has been taken off it.
     /// </summary>
     public class ConnectivityManager : Java.Lang.Object
     {
         public NetworkInfo ActiveNetworkInfo
         {
-            get { return new NetworkInfo(); }
+            get { return Android.App.StandInSystem.Offline ? null : new NetworkInfo(); }
         }
     }
 

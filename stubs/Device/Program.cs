@@ -20,7 +20,7 @@ namespace Brirodor.Device
 {
     /// <summary>
     /// Usage: Device [--data FOLDER]. The folder keeps the app's files and settings between starts.
-    /// Touches: type ID TEXT, tap ID, pick ID ROW, back, show, quit.
+    /// Touches: type ID TEXT, tap ID, pick ID ROW, back, network on|off, show, quit.
     /// </summary>
     public static class Program
     {
@@ -125,11 +125,14 @@ namespace Brirodor.Device
                         StandInSystem.TopActivity.OnBackPressed();
                     }
                     break;
+                case "network":
+                    StandInSystem.Offline = parts.Length > 1 && parts[1] == "off";
+                    break;
                 case "show":
                 case "":
                     break;
                 default:
-                    Console.WriteLine("touches: type ID TEXT, tap ID, pick ID ROW, back, show, quit");
+                    Console.WriteLine("touches: type ID TEXT, tap ID, pick ID ROW, back, network on|off, show, quit");
                     break;
             }
         }
