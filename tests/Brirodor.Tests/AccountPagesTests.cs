@@ -4,7 +4,7 @@ namespace Brirodor.Tests
 {
     /// <summary>
     /// The dashboard's account pages from the menu: account data, balance, address, terms, news,
-    /// help and contact.
+    /// help, contact, refresh and exit.
     /// </summary>
     public class AccountPagesTests
     {
@@ -123,6 +123,30 @@ namespace Brirodor.Tests
 
                 app.Touch("type emailTextEdit Where is my parcel?");
                 Assert.Contains("toast: Information: Thank you, your message has been received (no. 1).", app.Touch("tap sendButton"));
+            }
+        }
+
+        [Fact]
+        public void RefreshReloadsAPageOpenedOfflineAndBackAsksBeforeLeaving()
+        {
+            using (var app = new AppSession())
+            {
+                app.LogIn();
+                app.Touch("network off");
+                app.Touch("tap menuImageView");
+                Assert.Contains("refreshButton Button \"Refresh\"", app.Touch("pick menuListView 3"));
+                Assert.Contains("toast: Information: There is no internet connection.", app.Touch("tap refreshButton"));
+
+                app.Touch("network on");
+                var page = app.Touch("tap refreshButton");
+                Assert.Contains("- TextView \"25000\"", page);
+                Assert.DoesNotContain("refreshButton", page);
+
+                Assert.Contains("== DashboardView / dialog ==", app.Touch("back"));
+                Assert.Contains("== DashboardView ==", app.Touch("tap dialogCancelButton"));
+                app.Touch("back");
+                app.Touch("tap dialogOkButton");
+                Assert.True(app.AppClosed);
             }
         }
     }

@@ -29,6 +29,7 @@ namespace Brirodor.Core.ViewModels
         private MvxSubscriptionToken _timerToken;
         private MvxSubscriptionToken _cancelToken;
         private MvxSubscriptionToken _logoutToken;
+        private MvxSubscriptionToken _refreshButtonToken;
 
         /// <summary>
         /// Backing field for Menu, declared apart from the other section fields.
@@ -70,6 +71,11 @@ namespace Brirodor.Core.ViewModels
             this._logoutToken = this.MessengerService.Subscribe<iOSLogoutMessage>(delegate(iOSLogoutMessage message)
             {
                 this.Close(this);
+            }, MvxReference.Weak, null);
+            // A page that could not load offline shows the refresh button; the refresh hides it.
+            this._refreshButtonToken = this.MessengerService.Subscribe<VisibleRefreshButtonMessage>(delegate(VisibleRefreshButtonMessage message)
+            {
+                this.IsVisibleRefreshButton = message.IsVisible;
             }, MvxReference.Weak, null);
         }
 
