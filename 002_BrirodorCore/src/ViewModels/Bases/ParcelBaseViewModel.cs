@@ -157,10 +157,10 @@ namespace Brirodor.Core.ViewModels.Bases
         private void NewExecute()
         {
             // The current request is sent as JSON, because navigation parameters are passed as
-            // simple values; AddNewParcelViewModel is expected to read it back from the "userData"
+            // simple values; AddNewParcelViewModel reads it back from the "parcel"
             // field.
             var userData = JsonConvert.SerializeObject(RegisteredParcels);
-            ShowViewModel<AddNewParcelViewModel>(new { userData });
+            ShowViewModel<AddNewParcelViewModel>(new { parcel = userData });
         }
 
         #endregion

@@ -140,9 +140,9 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                                 var jsonCalculate = JsonConvert.SerializeObject(Calculate);
                                 ShowViewModel<DetailsShippingCalculatorViewModel>(new
                                 {
-                                    result = jsonResult,
-                                    calculate = jsonCalculate,
-                                    countryCode = Calculate.FromCtrCode
+                                    calculate = jsonResult,
+                                    myNumbers = jsonCalculate,
+                                    country = Calculate.FromCtrCode
                                 });
                             }
                             // A successful call with null data hides the progress bar without

@@ -92,7 +92,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 							Task.Run(() =>
 								{
 									var jsonString = JsonConvert.SerializeObject(TrackTraceItem);
-									ShowViewModel<DetailsTrackAndTraceViewModel>(new { jsonString });
+									ShowViewModel<DetailsTrackAndTraceViewModel>(new { tt = jsonString });
 									if (CurrentPlatform == PlatformEnum.Ios)
 										DialogService.HideProgressBar();
 								});
