@@ -71,5 +71,32 @@ namespace Brirodor.Tests
                 Assert.Contains("[3] 700555123450 | Delivered | 0", list);
             }
         }
+
+        [Fact]
+        public void TrackingANumberOrAListedParcelShowsItsStatusHistoryAndAnUnknownNumberTheServersReason()
+        {
+            using (var app = new AppSession())
+            {
+                app.LogIn();
+                app.Touch("tap menuImageView");
+                app.Touch("pick menuListView 15");
+                app.Touch("type searchEdit 002012345673");
+                var details = app.Touch("tap searchButton");
+                Assert.Contains("== DetailsTrackAndTraceView ==", details);
+                Assert.Contains("- TextView \"SHOP-5530\"", details);
+                Assert.Contains("[0] 2026.12.14 09:10:00 | Handed over to the courier | Budapest depot", details);
+
+                app.Touch("tap closeButton");
+                var listed = app.Touch("pick parcelListView 0");
+                Assert.Contains("- TextView \"500123456788\"", listed);
+                Assert.Contains("[2] 2026.12.08 13:05:00 | Delivered | Szeged depot", listed);
+
+                app.Touch("tap closeButton");
+                app.Touch("type searchEdit 123456789011");
+                var unknown = app.Touch("tap searchButton");
+                Assert.Contains("== DashboardView ==", unknown);
+                Assert.Contains("toast: Information: No parcel with number 123456789011 is known to the service.", unknown);
+            }
+        }
     }
 }
