@@ -71,12 +71,14 @@ namespace Brirodor.Android
 			public const int allowAccountWebView = 2131099654;
 			// aapt resource value: 0x7F060007
 			public const int allowWebView = 2131099655;
+			// aapt resource value: 0x7F060051
+			public const int calculateButton = 2131099729;
 			// aapt resource value: 0x7F060005
 			public const int cancelButton = 2131099653;
-			// aapt resource value: 0x7F06004C
-			public const int clearButton = 2131099724;
-			// aapt resource value: 0x7F060011
-			public const int closeButton = 2131099665;
+			// aapt resource value: 0x7F060053
+			public const int clearButton = 2131099731;
+			// aapt resource value: 0x7F060010
+			public const int closeButton = 2131099664;
 			// aapt resource value: 0x7F060026
 			public const int cointValueTextView = 2131099686;
 			// aapt resource value: 0x7F06000F
@@ -89,8 +91,8 @@ namespace Brirodor.Android
 			public const int countrySpinner = 2131099658;
 			// aapt resource value: 0x7F060012
 			public const int dateSpinner = 2131099666;
-			// aapt resource value: 0x7F06004A
-			public const int deCountry = 2131099722;
+			// aapt resource value: 0x7F060050
+			public const int deCountry = 2131099728;
 			// aapt resource value: 0x7F060009
 			public const int declineButton = 2131099657;
 			// aapt resource value: 0x7F060028
@@ -117,6 +119,10 @@ namespace Brirodor.Android
 			public const int emailError = 2131099717;
 			// aapt resource value: 0x7F060029
 			public const int giftLabel = 2131099689;
+			// aapt resource value: 0x7F06004D
+			public const int heightEdit = 2131099725;
+			// aapt resource value: 0x7F06004E
+			public const int heightError = 2131099726;
 			// aapt resource value: 0x7F060027
 			public const int itemNameTextView = 2131099687;
 			// aapt resource value: 0x7F060025
@@ -125,6 +131,10 @@ namespace Brirodor.Android
 			public const int languageSpinner = 2131099659;
 			// aapt resource value: 0x7F060001
 			public const int languagesSpinner = 2131099649;
+			// aapt resource value: 0x7F060049
+			public const int lengthEdit = 2131099721;
+			// aapt resource value: 0x7F06004A
+			public const int lengthError = 2131099722;
 			// aapt resource value: 0x7F06003B
 			public const int listFragment = 2131099707;
 			// aapt resource value: 0x7F06001C
@@ -173,8 +183,8 @@ namespace Brirodor.Android
 			public const int passwordEdit = 2131099697;
 			// aapt resource value: 0x7F060032
 			public const int passwordError = 2131099698;
-			// aapt resource value: 0x7F060049
-			public const int poCountry = 2131099721;
+			// aapt resource value: 0x7F06004F
+			public const int poCountry = 2131099727;
 			// aapt resource value: 0x7F060041
 			public const int ratingHeader = 2131099713;
 			// aapt resource value: 0x7F060042
@@ -193,8 +203,8 @@ namespace Brirodor.Android
 			public const int searchBoxLayout = 2131099703;
 			// aapt resource value: 0x7F060036
 			public const int searchButton = 2131099702;
-			// aapt resource value: 0x7F06004B
-			public const int searchEdit = 2131099723;
+			// aapt resource value: 0x7F060052
+			public const int searchEdit = 2131099730;
 			// aapt resource value: 0x7F060013
 			public const int searchIcon = 2131099667;
 			// aapt resource value: 0x7F060015
@@ -207,8 +217,8 @@ namespace Brirodor.Android
 			public const int serviceLabel = 2131099690;
 			// aapt resource value: 0x7F060039
 			public const int spinner = 2131099705;
-			// aapt resource value: 0x7F060010
-			public const int statusListView = 2131099664;
+			// aapt resource value: 0x7F060011
+			public const int statusListView = 2131099665;
 			// aapt resource value: 0x7F060048
 			public const int transferTime = 2131099720;
 			// aapt resource value: 0x7F06002F
@@ -217,6 +227,10 @@ namespace Brirodor.Android
 			public const int userNameError = 2131099696;
 			// aapt resource value: 0x7F06002B
 			public const int viewPager = 2131099691;
+			// aapt resource value: 0x7F06004B
+			public const int widthEdit = 2131099723;
+			// aapt resource value: 0x7F06004C
+			public const int widthError = 2131099724;
 			// aapt resource value: 0x7F06002E
 			public const int wvHelp = 2131099694;
 		}

@@ -98,5 +98,31 @@ namespace Brirodor.Tests
                 Assert.Contains("toast: Information: No parcel with number 123456789011 is known to the service.", unknown);
             }
         }
+
+        [Fact]
+        public void TheShippingPriceComesFromTheSizesAndCountriesSentAndAnEmptyHeightIsNotSent()
+        {
+            using (var app = new AppSession())
+            {
+                app.LogIn();
+                app.Touch("tap menuImageView");
+                app.Touch("pick menuListView 13");
+                app.Touch("type lengthEdit 50");
+                app.Touch("type widthEdit 30");
+                Assert.Contains("heightError TextView \"Please enter the height.\"", app.Touch("tap calculateButton"));
+                Assert.DoesNotContain("parcel/calculatePrice", app.ServerCalls);
+
+                app.Touch("type heightEdit 20");
+                app.Touch("pick poCountry 1");
+                var details = app.Touch("tap calculateButton");
+                Assert.Contains("== DetailsShippingCalculatorView ==", details);
+                Assert.Contains("- TextView \"50\"\n- TextView \"30\"\n- TextView \"20\"", details);
+                Assert.Contains("- TextView \"M\"", details);
+                Assert.Contains("- TextView \"12.90\"\n- TextView \"EUR\"", details);
+                Assert.Contains("- TextView \"150\"", details);
+                Assert.Contains("- TextView \"200\"\n- TextView \"80\"\n- TextView \"60\"", details);
+                Assert.Contains("- TextView \"300\"", details);
+            }
+        }
     }
 }
