@@ -83,6 +83,15 @@ namespace Brirodor.Server
         public Service(Store store)
         {
             _store = store;
+            // The seed's delivery dates are those of the day it was written: each parcel is offered as
+            // many dates again, the next working days from tomorrow on, and is due on the first.
+            foreach (var fds in store.fdsparcels)
+            {
+                fds.allowed_dates = Enumerable.Range(1, 3 * fds.allowed_dates.Count).Select(n => DateTime.Today.AddDays(n))
+                    .Where(d => d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday).Take(fds.allowed_dates.Count)
+                    .Select(d => d.ToString("yyyy.MM.dd", CultureInfo.InvariantCulture)).ToList();
+                fds.firstdel_date = fds.deliverydate = fds.allowed_dates[0];
+            }
         }
 
         #region http
@@ -906,7 +915,9 @@ namespace Brirodor.Server
                         altconsigneename = change != null ? change.altconsigname : fds.altconsigname ?? "",
                         infotel = change != null ? change.infotel : fds.smsnr,
                         infomail = change != null ? change.infomail : fds.email,
-                        selected_pclshopid = change != null ? change.pclshopid : ""
+                        // Until one is recorded, the locker in the parcel's city is offered.
+                        selected_pclshopid = change != null ? change.pclshopid
+                            : _store.pclshops.Where(s => s.type == "2" && s.city == fds.city).Select(s => s.pclshopid).FirstOrDefault() ?? ""
                     };
                 case "deposit":
                     return new
