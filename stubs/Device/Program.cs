@@ -294,7 +294,9 @@ namespace Brirodor.Device
             {
                 for (var i = 0; i < list.Count; i++)
                 {
-                    var row = Shown(list.Adapter.GetView(i, null, list)).OfType<TextView>().Select(t => t.Text).Where(t => t.Length > 0);
+                    var row = Shown(list.Adapter.GetView(i, null, list)).OfType<TextView>()
+                        .Select(t => t.Text + (t is CompoundButton ? (((CompoundButton)t).Checked ? " [x]" : " [ ]") : "") + (t.Enabled ? "" : " (disabled)"))
+                        .Where(t => t.Length > 0);
                     line.Append("\n  ").Append(i == list.SelectedItemPosition && view is Spinner ? "*" : " ").Append('[').Append(i).Append("] ").Append(string.Join(" | ", row));
                 }
             }
