@@ -405,9 +405,9 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 // Status throws ArgumentNullException.
                 int viewIndex = int.Parse(item.Status);
 
-                // The anonymous object's property names, model and viewIndex, become the parameter
+                // The anonymous object's property names, provision and status, become the parameter
                 // keys the target view model receives.
-                ShowViewModel<EditProvisionViewModel>(new { model = json, viewIndex = viewIndex });
+                ShowViewModel<EditProvisionViewModel>(new { provision = json, status = viewIndex });
             }
             else
             {

@@ -92,9 +92,12 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
     /// <summary>
     /// On platforms other than iOS and Windows Phone the loading runs on a background task and Init
     /// returns at once. Every UI call in the callbacks therefore goes through InvokeOnMainThread.
+    /// Provision is set before that, so the view can read it as soon as it is created.
     /// </summary>
     public void Init(string provision, int status)
     {
+      Provision = !string.IsNullOrEmpty(provision) ? JsonConvert.DeserializeObject<EditProvisionModel>(provision) : null;
+
       if (CurrentPlatform != PlatformEnum.Ios && CurrentPlatform != PlatformEnum.WindowsPhone)
       {
         Task.Factory.StartNew(() => LoadProvision(provision, status));
@@ -121,8 +124,6 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
           IsVisibleDeleteButton = true;
           break;
       }
-
-      Provision = !string.IsNullOrEmpty(provision) ? JsonConvert.DeserializeObject<EditProvisionModel>(provision) : null;
 
       // The shop list starts with type "1", which matches the Sameday choice in
       // SelectedSelectorExecute. The selector is shown only when the server reports pl_allowed
@@ -305,7 +306,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                   AltConsigneeName = lockerData.altconsigneename,
                   InfoMail = lockerData.infomail,
                   InfoTel = lockerData.infotel,
-                  PclShopId = lockerData.pclid
+                  PclShopId = lockerData.selected_pclshopid
                 };
               }
             }
@@ -317,7 +318,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
           });
       }
 
-      if (Provision.IsRefuseParcel)
+      if (Provision.IsDeniedParcel)
       {
         var helper = new GetFdsPclsAccordingToTypeHelper
         {
