@@ -65,142 +65,178 @@ namespace Brirodor.Android
 
 		public partial class Id
 		{
-			// aapt resource value: 0x7F060004
-			public const int acceptButton = 2131099652;
+			// aapt resource value: 0x7F060005
+			public const int acceptButton = 2131099653;
 			// aapt resource value: 0x7F060002
 			public const int allowAccountWebView = 2131099650;
-			// aapt resource value: 0x7F060003
-			public const int allowWebView = 2131099651;
-			// aapt resource value: 0x7F060040
-			public const int cancelButton = 2131099712;
-			// aapt resource value: 0x7F06001E
-			public const int cointValueTextView = 2131099678;
-			// aapt resource value: 0x7F06000B
-			public const int contentFrame = 2131099659;
+			// aapt resource value: 0x7F060004
+			public const int allowWebView = 2131099652;
+			// aapt resource value: 0x7F06000F
+			public const int cancelButton = 2131099663;
+			// aapt resource value: 0x7F060024
+			public const int chooseShopButton = 2131099684;
 			// aapt resource value: 0x7F060013
-			public const int contentPager = 2131099667;
+			public const int cityEdit = 2131099667;
+			// aapt resource value: 0x7F060031
+			public const int cointValueTextView = 2131099697;
+			// aapt resource value: 0x7F06000C
+			public const int contentFrame = 2131099660;
+			// aapt resource value: 0x7F06001F
+			public const int contentPager = 2131099679;
 			// aapt resource value: 0x7F060000
 			public const int countryListSelector = 2131099648;
-			// aapt resource value: 0x7F060006
-			public const int countrySpinner = 2131099654;
-			// aapt resource value: 0x7F06000C
-			public const int dateSpinner = 2131099660;
-			// aapt resource value: 0x7F060043
-			public const int deCountry = 2131099715;
-			// aapt resource value: 0x7F060005
-			public const int declineButton = 2131099653;
-			// aapt resource value: 0x7F060020
-			public const int descriptionTextView = 2131099680;
-			// aapt resource value: 0x7F06001C
-			public const int dialogCancelButton = 2131099676;
-			// aapt resource value: 0x7F060018
-			public const int dialogInflater = 2131099672;
-			// aapt resource value: 0x7F06001A
-			public const int dialogLayout = 2131099674;
-			// aapt resource value: 0x7F060036
-			public const int dialogLogo = 2131099702;
-			// aapt resource value: 0x7F060019
-			public const int dialogOk = 2131099673;
-			// aapt resource value: 0x7F06001B
-			public const int dialogOkButton = 2131099675;
-			// aapt resource value: 0x7F060037
-			public const int dialogText1 = 2131099703;
-			// aapt resource value: 0x7F060038
-			public const int dialogText2 = 2131099704;
-			// aapt resource value: 0x7F06003C
-			public const int emailEdit = 2131099708;
-			// aapt resource value: 0x7F06003D
-			public const int emailError = 2131099709;
-			// aapt resource value: 0x7F060021
-			public const int giftLabel = 2131099681;
-			// aapt resource value: 0x7F06001F
-			public const int itemNameTextView = 2131099679;
-			// aapt resource value: 0x7F06001D
-			public const int ivPicture = 2131099677;
 			// aapt resource value: 0x7F060007
-			public const int languageSpinner = 2131099655;
+			public const int countrySpinner = 2131099655;
+			// aapt resource value: 0x7F060010
+			public const int dateSpinner = 2131099664;
+			// aapt resource value: 0x7F060055
+			public const int deCountry = 2131099733;
+			// aapt resource value: 0x7F060006
+			public const int declineButton = 2131099654;
+			// aapt resource value: 0x7F060018
+			public const int depositEdit = 2131099672;
+			// aapt resource value: 0x7F060033
+			public const int descriptionTextView = 2131099699;
+			// aapt resource value: 0x7F06002F
+			public const int dialogCancelButton = 2131099695;
+			// aapt resource value: 0x7F06002B
+			public const int dialogInflater = 2131099691;
+			// aapt resource value: 0x7F06002D
+			public const int dialogLayout = 2131099693;
+			// aapt resource value: 0x7F060049
+			public const int dialogLogo = 2131099721;
+			// aapt resource value: 0x7F06002C
+			public const int dialogOk = 2131099692;
+			// aapt resource value: 0x7F06002E
+			public const int dialogOkButton = 2131099694;
+			// aapt resource value: 0x7F06004A
+			public const int dialogText1 = 2131099722;
+			// aapt resource value: 0x7F06004B
+			public const int dialogText2 = 2131099723;
+			// aapt resource value: 0x7F060017
+			public const int emailEdit = 2131099671;
+			// aapt resource value: 0x7F060050
+			public const int emailError = 2131099728;
+			// aapt resource value: 0x7F060034
+			public const int giftLabel = 2131099700;
+			// aapt resource value: 0x7F060032
+			public const int itemNameTextView = 2131099698;
+			// aapt resource value: 0x7F060030
+			public const int ivPicture = 2131099696;
+			// aapt resource value: 0x7F060008
+			public const int languageSpinner = 2131099656;
 			// aapt resource value: 0x7F060001
 			public const int languagesSpinner = 2131099649;
-			// aapt resource value: 0x7F060033
-			public const int listFragment = 2131099699;
-			// aapt resource value: 0x7F060016
-			public const int listLayout = 2131099670;
-			// aapt resource value: 0x7F060024
-			public const int listView = 2131099684;
-			// aapt resource value: 0x7F060025
-			public const int listView2 = 2131099685;
-			// aapt resource value: 0x7F06002C
-			public const int loginButton = 2131099692;
-			// aapt resource value: 0x7F060015
-			public const int map = 2131099669;
-			// aapt resource value: 0x7F060030
-			public const int mapEditText = 2131099696;
-			// aapt resource value: 0x7F060032
-			public const int mapFragment = 2131099698;
 			// aapt resource value: 0x7F060011
-			public const int mapLabel = 2131099665;
-			// aapt resource value: 0x7F060014
-			public const int mapLayout = 2131099668;
-			// aapt resource value: 0x7F060012
-			public const int mapListLabel = 2131099666;
-			// aapt resource value: 0x7F06000A
-			public const int menuImageView = 2131099658;
-			// aapt resource value: 0x7F060034
-			public const int menuListView = 2131099700;
-			// aapt resource value: 0x7F060035
-			public const int newsWebView = 2131099701;
-			// aapt resource value: 0x7F060008
-			public const int nextButton = 2131099656;
-			// aapt resource value: 0x7F060017
-			public const int parentLayout = 2131099671;
-			// aapt resource value: 0x7F06003E
-			public const int passwordAgainEdit = 2131099710;
-			// aapt resource value: 0x7F06003F
-			public const int passwordAgainError = 2131099711;
-			// aapt resource value: 0x7F060029
-			public const int passwordEdit = 2131099689;
-			// aapt resource value: 0x7F06002A
-			public const int passwordError = 2131099690;
-			// aapt resource value: 0x7F060042
-			public const int poCountry = 2131099714;
-			// aapt resource value: 0x7F060039
-			public const int ratingHeader = 2131099705;
-			// aapt resource value: 0x7F06003A
-			public const int ratingText = 2131099706;
-			// aapt resource value: 0x7F06003B
-			public const int ratingValue = 2131099707;
-			// aapt resource value: 0x7F060009
-			public const int refreshButton = 2131099657;
-			// aapt resource value: 0x7F06002D
-			public const int registrationButton = 2131099693;
-			// aapt resource value: 0x7F06002B
-			public const int rememberMeCheck = 2131099691;
-			// aapt resource value: 0x7F06000E
-			public const int searchBox = 2131099662;
-			// aapt resource value: 0x7F06002F
-			public const int searchBoxLayout = 2131099695;
-			// aapt resource value: 0x7F06002E
-			public const int searchButton = 2131099694;
-			// aapt resource value: 0x7F06000D
-			public const int searchIcon = 2131099661;
-			// aapt resource value: 0x7F06000F
-			public const int searchTextView = 2131099663;
-			// aapt resource value: 0x7F060010
-			public const int selectorSpinner = 2131099664;
+			public const int lateDeliveryCheck = 2131099665;
+			// aapt resource value: 0x7F060046
+			public const int listFragment = 2131099718;
 			// aapt resource value: 0x7F060022
-			public const int serviceLabel = 2131099682;
-			// aapt resource value: 0x7F060031
-			public const int spinner = 2131099697;
-			// aapt resource value: 0x7F060041
-			public const int transferTime = 2131099713;
-			// aapt resource value: 0x7F060027
-			public const int userNameEdit = 2131099687;
+			public const int listLayout = 2131099682;
+			// aapt resource value: 0x7F060037
+			public const int listView = 2131099703;
+			// aapt resource value: 0x7F060038
+			public const int listView2 = 2131099704;
+			// aapt resource value: 0x7F06003F
+			public const int loginButton = 2131099711;
+			// aapt resource value: 0x7F060021
+			public const int map = 2131099681;
+			// aapt resource value: 0x7F060043
+			public const int mapEditText = 2131099715;
+			// aapt resource value: 0x7F060045
+			public const int mapFragment = 2131099717;
+			// aapt resource value: 0x7F06001D
+			public const int mapLabel = 2131099677;
+			// aapt resource value: 0x7F060020
+			public const int mapLayout = 2131099680;
+			// aapt resource value: 0x7F06001E
+			public const int mapListLabel = 2131099678;
+			// aapt resource value: 0x7F06000B
+			public const int menuImageView = 2131099659;
+			// aapt resource value: 0x7F060047
+			public const int menuListView = 2131099719;
+			// aapt resource value: 0x7F060015
+			public const int nameEdit = 2131099669;
+			// aapt resource value: 0x7F060048
+			public const int newsWebView = 2131099720;
+			// aapt resource value: 0x7F060009
+			public const int nextButton = 2131099657;
+			// aapt resource value: 0x7F06004C
+			public const int parcelListView = 2131099724;
+			// aapt resource value: 0x7F06002A
+			public const int parentLayout = 2131099690;
+			// aapt resource value: 0x7F060051
+			public const int passwordAgainEdit = 2131099729;
+			// aapt resource value: 0x7F060052
+			public const int passwordAgainError = 2131099730;
+			// aapt resource value: 0x7F06003C
+			public const int passwordEdit = 2131099708;
+			// aapt resource value: 0x7F06003D
+			public const int passwordError = 2131099709;
+			// aapt resource value: 0x7F060016
+			public const int phoneEdit = 2131099670;
+			// aapt resource value: 0x7F060054
+			public const int poCountry = 2131099732;
+			// aapt resource value: 0x7F06000D
+			public const int provisionMenuListView = 2131099661;
+			// aapt resource value: 0x7F06004D
+			public const int ratingHeader = 2131099725;
+			// aapt resource value: 0x7F06004E
+			public const int ratingText = 2131099726;
+			// aapt resource value: 0x7F06004F
+			public const int ratingValue = 2131099727;
+			// aapt resource value: 0x7F06000A
+			public const int refreshButton = 2131099658;
+			// aapt resource value: 0x7F060040
+			public const int registrationButton = 2131099712;
+			// aapt resource value: 0x7F06003E
+			public const int rememberMeCheck = 2131099710;
+			// aapt resource value: 0x7F06000E
+			public const int resetButton = 2131099662;
 			// aapt resource value: 0x7F060028
-			public const int userNameError = 2131099688;
+			public const int saveButton = 2131099688;
+			// aapt resource value: 0x7F06001A
+			public const int searchBox = 2131099674;
+			// aapt resource value: 0x7F060042
+			public const int searchBoxLayout = 2131099714;
+			// aapt resource value: 0x7F060041
+			public const int searchButton = 2131099713;
+			// aapt resource value: 0x7F060019
+			public const int searchIcon = 2131099673;
+			// aapt resource value: 0x7F06001B
+			public const int searchTextView = 2131099675;
+			// aapt resource value: 0x7F06001C
+			public const int selectorSpinner = 2131099676;
+			// aapt resource value: 0x7F060003
+			public const int sendEmailCheck = 2131099651;
+			// aapt resource value: 0x7F060035
+			public const int serviceLabel = 2131099701;
+			// aapt resource value: 0x7F060027
+			public const int shopEmailEdit = 2131099687;
 			// aapt resource value: 0x7F060023
-			public const int viewPager = 2131099683;
+			public const int shopListView = 2131099683;
+			// aapt resource value: 0x7F060025
+			public const int shopNameEdit = 2131099685;
 			// aapt resource value: 0x7F060026
-			public const int wvHelp = 2131099686;
+			public const int shopPhoneEdit = 2131099686;
+			// aapt resource value: 0x7F060044
+			public const int spinner = 2131099716;
+			// aapt resource value: 0x7F060014
+			public const int streetEdit = 2131099668;
+			// aapt resource value: 0x7F060053
+			public const int transferTime = 2131099731;
+			// aapt resource value: 0x7F06003A
+			public const int userNameEdit = 2131099706;
+			// aapt resource value: 0x7F06003B
+			public const int userNameError = 2131099707;
+			// aapt resource value: 0x7F060036
+			public const int viewPager = 2131099702;
+			// aapt resource value: 0x7F060029
+			public const int withdrawButton = 2131099689;
+			// aapt resource value: 0x7F060039
+			public const int wvHelp = 2131099705;
+			// aapt resource value: 0x7F060012
+			public const int zipCodeEdit = 2131099666;
 		}
 
 		public partial class Layout
@@ -266,23 +302,29 @@ namespace Brirodor.Android
 			// aapt resource value: 0x7F03001D
 			public const int Popup = 2130903069;
 			// aapt resource value: 0x7F03001E
-			public const int ProvisionsView = 2130903070;
+			public const int provision_item = 2130903070;
 			// aapt resource value: 0x7F03001F
-			public const int RatingBox = 2130903071;
+			public const int provision_menu_item = 2130903071;
 			// aapt resource value: 0x7F030020
-			public const int RegistrationView = 2130903072;
+			public const int provision_shop_item = 2130903072;
 			// aapt resource value: 0x7F030021
-			public const int SearchItem = 2130903073;
+			public const int ProvisionsView = 2130903073;
 			// aapt resource value: 0x7F030022
-			public const int ServiceAllowView = 2130903074;
+			public const int RatingBox = 2130903074;
 			// aapt resource value: 0x7F030023
-			public const int ShippingCalculatorView = 2130903075;
+			public const int RegistrationView = 2130903075;
 			// aapt resource value: 0x7F030024
-			public const int ToParcelView = 2130903076;
+			public const int SearchItem = 2130903076;
 			// aapt resource value: 0x7F030025
-			public const int TrackAndTraceView = 2130903077;
+			public const int ServiceAllowView = 2130903077;
 			// aapt resource value: 0x7F030026
-			public const int TypePassword = 2130903078;
+			public const int ShippingCalculatorView = 2130903078;
+			// aapt resource value: 0x7F030027
+			public const int ToParcelView = 2130903079;
+			// aapt resource value: 0x7F030028
+			public const int TrackAndTraceView = 2130903080;
+			// aapt resource value: 0x7F030029
+			public const int TypePassword = 2130903081;
 		}
 
 		public partial class String
