@@ -275,10 +275,6 @@ namespace Android.App
         /// </summary>
         public static bool Offline { get; set; }
 
-        public static IList<Activity> Activities
-        {
-            get { lock (Stack) { return Stack.ToList(); } }
-        }
 
         public static Activity TopActivity
         {
@@ -324,14 +320,6 @@ namespace Android.App
             map.PerformMarkerClick(marker);
         }
 
-        /// <summary>
-        /// A tap on the map away from any marker.
-        /// </summary>
-        public static void ClickMap(GoogleMap map, LatLng point)
-        {
-            map.PerformMapClick(point);
-        }
-
         internal static void Start(Intent intent)
         {
             Looper.PostToMain(() => Launch(intent));
@@ -339,46 +327,34 @@ namespace Android.App
 
         /// <summary>
         /// The new activity is created and resumed over the top one, which pauses first and stops
-        /// after; ClearTask, ClearTop and a NoHistory top activity finish the activities they name.
+        /// after, or is finished when it keeps no history.
         /// </summary>
         private static void Launch(Intent intent)
         {
             var activity = (Activity)Activator.CreateInstance(intent.ActivityType);
             activity.Intent = intent;
             Activity previous;
-            List<Activity> leaving;
             lock (Stack)
             {
                 previous = Stack.LastOrDefault();
-                var cleared = (intent.Flags & ActivityFlags.ClearTask) != 0 ? 0
-                    : (intent.Flags & ActivityFlags.ClearTop) != 0 ? Stack.FindIndex(a => a.GetType() == intent.ActivityType)
-                    : -1;
-                leaving = cleared < 0 ? new List<Activity>() : Stack.Skip(cleared).ToList();
-                if (previous != null && !leaving.Contains(previous) && HasNoHistory(previous))
-                {
-                    leaving.Add(previous);
-                }
                 Stack.Add(activity);
             }
-            if (previous != null)
+            if (previous == null)
             {
-                previous.PerformPause();
+                activity.PerformCreate();
+                return;
             }
+            previous.PerformPause();
             activity.PerformCreate();
-            foreach (var old in leaving)
+            var attribute = previous.GetType().GetCustomAttribute<ActivityAttribute>();
+            if (attribute != null && attribute.NoHistory)
             {
-                Finished(old);
+                Finished(previous);
             }
-            if (previous != null && !leaving.Contains(previous))
+            else
             {
                 previous.PerformStop();
             }
-        }
-
-        private static bool HasNoHistory(Activity activity)
-        {
-            var attribute = activity.GetType().GetCustomAttribute<ActivityAttribute>();
-            return (attribute != null && attribute.NoHistory) || (activity.Intent.Flags & ActivityFlags.NoHistory) != 0;
         }
 
         /// <summary>

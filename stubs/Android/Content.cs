@@ -43,16 +43,6 @@ namespace Android.Content
         Append = 32768
     }
 
-    [Flags]
-    public enum ActivityFlags
-    {
-        ClearTask = 0x8000,
-        ClearTop = 0x4000000,
-        SingleTop = 0x20000000,
-        NewTask = 0x10000000,
-        NoHistory = 0x40000000
-    }
-
     public abstract class Context : Java.Lang.Object
     {
         public const string InputMethodService = "input_method";
@@ -156,37 +146,12 @@ namespace Android.Content
             ActivityType = type;
         }
 
-        public ActivityFlags Flags { get; set; }
-
         internal Type ActivityType { get; private set; }
-
-        public Intent AddFlags(ActivityFlags flags)
-        {
-            Flags |= flags;
-            return this;
-        }
-
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
-            return this;
-        }
 
         public Intent PutExtra(string name, string value)
         {
             _extras[name] = value;
             return this;
-        }
-
-        public string GetStringExtra(string name)
-        {
-            string value;
-            return _extras.TryGetValue(name, out value) ? value : null;
-        }
-
-        public bool HasExtra(string name)
-        {
-            return _extras.ContainsKey(name);
         }
 
         /// <summary>

@@ -204,41 +204,6 @@ namespace Android.App
                 Dismiss();
             };
         }
-
-        public class Builder : Java.Lang.Object
-        {
-            private readonly AlertDialog _dialog;
-
-            public Builder(Context context)
-            {
-                _dialog = new AlertDialog(context);
-            }
-
-            public Builder SetTitle(string title) { _dialog.SetTitle(title); return this; }
-            public Builder SetMessage(string message) { _dialog.SetMessage(message); return this; }
-            public Builder SetView(View view) { _dialog.SetView(view); return this; }
-            public Builder SetCancelable(bool cancelable) { _dialog.SetCancelable(cancelable); return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { return Button(DialogButtonType.Positive, text, handler); }
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { return Button(DialogButtonType.Negative, text, handler); }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { return Button(DialogButtonType.Neutral, text, handler); }
-
-            public AlertDialog Create()
-            {
-                return _dialog;
-            }
-
-            public AlertDialog Show()
-            {
-                _dialog.Show();
-                return _dialog;
-            }
-
-            private Builder Button(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                _dialog.SetButton((int)which, text, handler);
-                return this;
-            }
-        }
     }
 
     /// <summary>

@@ -261,15 +261,6 @@ namespace Android.Gms.Maps
             }
         }
 
-        internal void PerformMapClick(LatLng point)
-        {
-            var handler = MapClick;
-            if (handler != null)
-            {
-                handler(this, new MapClickEventArgs(point));
-            }
-        }
-
         public class MarkerClickEventArgs : EventArgs
         {
             public MarkerClickEventArgs(Marker marker)

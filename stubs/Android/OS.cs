@@ -299,21 +299,6 @@ namespace Android.Util
     /// </summary>
     public static class Log
     {
-        public static int Debug(string tag, string msg)
-        {
-            return Write("D", tag, msg);
-        }
-
-        public static int Info(string tag, string msg)
-        {
-            return Write("I", tag, msg);
-        }
-
-        public static int Warn(string tag, string msg)
-        {
-            return Write("W", tag, msg);
-        }
-
         public static int Error(string tag, string msg)
         {
             return Write("E", tag, msg);

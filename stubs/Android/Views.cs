@@ -106,7 +106,6 @@ namespace Android.Views
         public bool Selected { get; set; }
         public Java.Lang.Object Tag { get; set; }
         public string ContentDescription { get; set; }
-        public Drawable Background { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public int PaddingLeft { get; private set; }
         public int PaddingTop { get; private set; }
@@ -169,11 +168,6 @@ namespace Android.Views
             }
             IsFocused = true;
             return true;
-        }
-
-        public void ClearFocus()
-        {
-            IsFocused = false;
         }
 
         public virtual View FindFocus()
@@ -318,7 +312,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)

@@ -127,12 +127,6 @@ namespace Android.Widget
             }
         }
 
-        public Java.Lang.ICharSequence TextFormatted
-        {
-            get { return new SpannableStringBuilder(_text); }
-            set { Text = value == null ? null : value.ToString(); }
-        }
-
         public void SetTextColor(Color color)
         {
             CurrentTextColor = color.ToArgb();
@@ -787,12 +781,6 @@ namespace Android.Support.V4.View
                     value.InstantiateItem(this, position);
                 }
             }
-        }
-
-        public int CurrentItem
-        {
-            get { return _currentItem; }
-            set { SetCurrentItem(value, true); }
         }
 
         /// <summary>

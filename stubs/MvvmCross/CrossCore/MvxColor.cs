@@ -15,11 +15,6 @@ namespace Cirrious.CrossCore.UI
         public int G { get; private set; }
         public int B { get; private set; }
         public int A { get; private set; }
-
-        public int ARGB
-        {
-            get { return (A << 24) | (R << 16) | (G << 8) | B; }
-        }
     }
 
     /// <summary>
