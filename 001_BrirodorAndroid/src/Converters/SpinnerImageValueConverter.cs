@@ -51,7 +51,7 @@ namespace Brirodor.Android.Converters
             {
                 switch ((CountriesCodeEnum)value)
                 {
-                    // The GB country code uses the en flag, the same one English uses.
+                    // The EN country code uses the en flag, the same one English uses.
                     case CountriesCodeEnum.EN:
 						_res = Resource.Drawable.en;                        
                         break;

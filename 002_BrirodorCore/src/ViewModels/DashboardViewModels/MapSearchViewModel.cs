@@ -57,7 +57,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             SubscriptionMessage();
 
             // Builds one entry per enum member in declaration order. Adding a member to the enum
-            // adds a selector option, and anything other than Parcelshop fetches type "2".
+            // adds a selector option, and anything other than ParcelShop fetches type "2".
             SelectorList = new ObservableCollection<SelectorEnum>(Enum.GetValues(typeof (SelectorEnum)).Cast<SelectorEnum>().Select(e => e));
             // Only iOS preselects the first option. On other platforms SelectedSelector stays at
             // the enum default until the user picks.
@@ -281,7 +281,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 SelectedSelector = item;
             }
 
-            // Any selector value other than Parcelshop requests type "2".
+            // Any selector value other than ParcelShop requests type "2".
             GetMapSearchList(item == SelectorEnum.ParcelShop ? "1" : "2");
         }
 

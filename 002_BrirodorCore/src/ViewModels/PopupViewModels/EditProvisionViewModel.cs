@@ -125,7 +125,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
           break;
       }
 
-      // The shop list starts with type "1", which matches the Sameday choice in
+      // The shop list starts with type "1", which matches the ParcelShop choice in
       // SelectedSelectorExecute. The selector is shown only when the server reports pl_allowed
       // other than 0.
       if (Provision.IsMapSearch)
@@ -813,7 +813,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         DialogService.ShowProgressBar(SharedTextSource.GetText("Loading"));
 
         var type = string.Empty;
-        // Sameday asks for list type "1"; every other selector value asks for type "2".
+        // ParcelShop asks for list type "1"; every other selector value asks for type "2".
         type = item == SelectorEnum.ParcelShop ? "1" : "2";
         BrirodorServiceSingleton.Instance.Service.GetPclShops(type,
        (b, data, listStatus) =>
