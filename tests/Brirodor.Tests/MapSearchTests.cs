@@ -38,6 +38,7 @@ namespace Brirodor.Tests
             {
                 OpenPage(app);
                 app.Touch("tap searchButton");
+                Assert.Contains("detailsName TextView \"Florist Debrecen\"", app.Touch("pick mapEditText 1"));
                 app.Touch("type mapEditText DEBRECEN");
                 var town = app.Touch("tap findButton");
                 Assert.Contains("[0] Florist Debrecen", town);

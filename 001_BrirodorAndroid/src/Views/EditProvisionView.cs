@@ -152,12 +152,12 @@ namespace Brirodor.Android.Views
                     {
                         var imm = GetSystemService(InputMethodService).JavaCast<InputMethodManager>();
                         imm.HideSoftInputFromWindow(_searchTextView.WindowToken, 0);
-                        // The 250 ms wait lets the keyboard close before the map moves. Find
-                        // assumes the shop has a marker; if it has none, .Item1 throws.
+                        // The 250 ms wait lets the keyboard close before the map moves. A shop
+                        // with no marker yet is selected without moving the map.
                         _mainHandler.PostDelayed(() =>
                         {
                             Model.SelectedItemMapCommand.Execute(shopItem.pclshopid);
-                            MoveToSelectedMarker(_dictionary.Find(tuple => tuple.Item2 == shopItem.pclshopid).Item1);
+                            MoveToSelectedMarker(_dictionary.Find(tuple => tuple.Item2 == shopItem.pclshopid)?.Item1);
                         }, 250);
                     }
                 }

@@ -158,9 +158,9 @@ namespace Brirodor.Android.Views.Fragments
                         _mainHandler.PostDelayed(delegate
                         {
                             this.ViewModel.SelectedItemMapCommand.Execute(shopItem.pclshopid);
-                            // Throws if the shop has no marker yet, for example before markers are
-                            // loaded.
-                            MoveToSelectedMarker(_dictionary.Find(tuple => tuple.Item2 == shopItem.pclshopid).Item1);
+                            // A shop with no marker yet, for example before markers are loaded,
+                            // is selected without moving the map.
+                            MoveToSelectedMarker(_dictionary.Find(tuple => tuple.Item2 == shopItem.pclshopid)?.Item1);
                         }, 250);
                     }
                 }
