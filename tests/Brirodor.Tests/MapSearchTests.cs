@@ -21,6 +21,8 @@ namespace Brirodor.Tests
                 Assert.Contains("marker[0] Corner Shop Belvaros", shops);
                 Assert.Contains("[0] Corner Shop Belvaros | 1052 | Budapest | Vaci utca 20.\n", shops);
                 Assert.Contains("[1] Florist Debrecen | 4024 | Debrecen | Piac utca 45.\n", shops);
+                app.Touch("tap searchButton");
+                Assert.Contains("[1] Florist Debrecen | 4024", app.Touch("tap findButton"));
 
                 var lockers = app.Touch("pick spinner 1");
                 Assert.Contains("*[1] Parcel lockers", lockers);

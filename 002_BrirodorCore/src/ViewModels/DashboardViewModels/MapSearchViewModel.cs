@@ -170,11 +170,11 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         /// <summary>
         /// Folds accented letters so searches match with or without accents. For example, "Győr"
         /// and "gyor" both become "gyor". ő and ű keep their umlaut form instead, so "ő" matches
-        /// "ö" but not "o". Throws on a null name.
+        /// "ö" but not "o". A null name counts as empty.
         /// </summary>
         private static string ToLowerName(string name)
         {
-            return name.ToLower().Replace("á", "a").Replace("é", "e").Replace("í", "i").Replace("ó", "o").Replace("ő", "ö").Replace("ű", "ü").Replace("ú", "u");
+            return (name ?? string.Empty).ToLower().Replace("á", "a").Replace("é", "e").Replace("í", "i").Replace("ó", "o").Replace("ő", "ö").Replace("ű", "ü").Replace("ú", "u");
         }
         #endregion
 
@@ -238,8 +238,8 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         }
 
         /// <summary>
-        /// Throws if SearchText or any shop's Name, Address, City or ZipCode is null. An empty
-        /// SearchText matches every shop.
+        /// A null or empty SearchText matches every shop; a shop's null Name, Address, City or
+        /// ZipCode counts as empty.
         /// </summary>
         private void SearchExecute()
         {

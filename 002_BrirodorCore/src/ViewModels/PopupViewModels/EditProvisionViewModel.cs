@@ -75,11 +75,12 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
     /// Normalises text for the shop search: lower case, and á, é, í, ó, ú fold to plain vowels. ő
     /// and ű fold to ö and ü, which are kept. For example "Győr" becomes "györ", so "györ" matches
     /// but "gyor" does not. Query and fields pass through the same function, so both sides agree.
+    /// A null name counts as empty.
     /// </summary>
     private static string ToLowerName(string name)
     {
       return
-        name.ToLower()
+        (name ?? string.Empty).ToLower()
           .Replace("á", "a")
           .Replace("é", "e")
           .Replace("í", "i")
@@ -1356,8 +1357,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
     }
 
     /// <summary>
-    /// Filters the full list by name, address, city or zip code using ToLowerName on both sides. An
-    /// empty SearchText matches every shop, because every string contains "".
+    /// Filters the full list by name, address, city or zip code using ToLowerName on both sides. A
+    /// null or empty SearchText matches every shop, because every string contains "".
     /// </summary>
     private void SearchExecute()
     {
