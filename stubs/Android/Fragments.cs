@@ -24,22 +24,28 @@ namespace Android.App
 
     /// <summary>
     /// The fragments one manager has added, and its committed transactions, which run on the main
-    /// thread after the current message (or at once through ExecutePendingTransactions).
+    /// thread after the current message (or at once through ExecutePendingTransactions). A
+    /// fragment's child manager finds its containers in that fragment's view.
     /// </summary>
     internal sealed class FragmentHost
     {
         private readonly Activity _activity;
         private readonly Java.Lang.Object _manager;
+        private readonly Func<View> _parentView;
         private readonly List<IFragment> _added = new List<IFragment>();
         private readonly Queue<List<Action>> _pending = new Queue<List<Action>>();
         private int _commits;
         private bool _executing;
 
-        internal FragmentHost(Activity activity, Java.Lang.Object manager)
+        internal FragmentHost(Activity activity, Java.Lang.Object manager, Func<View> parentView = null)
         {
             _activity = activity;
             _manager = manager;
-            activity.FragmentHosts.Add(this);
+            _parentView = parentView;
+            if (parentView == null)
+            {
+                activity.FragmentHosts.Add(this);
+            }
         }
 
         internal IFragment FindById(int id)
@@ -131,7 +137,7 @@ namespace Android.App
             ViewGroup container = null;
             if (containerId != 0)
             {
-                container = _activity.FindViewById(containerId) as ViewGroup;
+                container = (_parentView == null ? _activity.FindViewById(containerId) : _parentView().FindViewById(containerId)) as ViewGroup;
                 if (container == null)
                 {
                     throw new ArgumentException("No view found for id 0x" + containerId.ToString("x") + " for fragment " + fragment);
@@ -401,11 +407,21 @@ namespace Android.Support.V4.App
 
     public class Fragment : Java.Lang.Object, IFragment
     {
+        private FragmentManager _childFragmentManager;
+
         public FragmentActivity Activity { get; private set; }
         public FragmentManager FragmentManager { get; private set; }
         public View View { get; private set; }
         public string Tag { get; private set; }
         public int Id { get; private set; }
+
+        /// <summary>
+        /// Places fragments inside this fragment's view; they are destroyed with it.
+        /// </summary>
+        public FragmentManager ChildFragmentManager
+        {
+            get { return _childFragmentManager ?? (_childFragmentManager = new FragmentManager(Activity, () => View)); }
+        }
 
         public bool IsAdded
         {
@@ -459,6 +475,11 @@ namespace Android.Support.V4.App
 
         void IFragment.PerformDestroy()
         {
+            if (_childFragmentManager != null)
+            {
+                _childFragmentManager.DestroyAll();
+                _childFragmentManager = null;
+            }
             OnPause();
             OnStop();
             if (View != null)
@@ -477,9 +498,9 @@ namespace Android.Support.V4.App
     {
         private readonly FragmentHost _host;
 
-        internal FragmentManager(FragmentActivity activity)
+        internal FragmentManager(FragmentActivity activity, Func<View> parentView = null)
         {
-            _host = new FragmentHost(activity, this);
+            _host = new FragmentHost(activity, this, parentView);
         }
 
         public FragmentTransaction BeginTransaction()
@@ -500,6 +521,11 @@ namespace Android.Support.V4.App
         public bool ExecutePendingTransactions()
         {
             return _host.ExecutePending();
+        }
+
+        internal void DestroyAll()
+        {
+            _host.DestroyAll();
         }
     }
 

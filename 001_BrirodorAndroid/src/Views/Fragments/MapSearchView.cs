@@ -83,10 +83,10 @@ namespace Brirodor.Android.Views.Fragments
                     : ViewStates.Gone;
             };
 
-            // The map fragment is added in code into the map container, and OnMapReady runs once
-            // the map exists.
+            // The map fragment is added in code into the map container, as a child that goes with
+            // this fragment, and OnMapReady runs once the map exists.
             var mapFragment = SupportMapFragment.NewInstance();
-            var ft = this.FragmentManager.BeginTransaction();
+            var ft = this.ChildFragmentManager.BeginTransaction();
             ft.Add(Resource.Id.map, mapFragment);
             ft.Commit();
 
