@@ -173,12 +173,13 @@ namespace Brirodor.Android.Views.Fragments
             };
 
             // Subscribes only once; the token field keeps the subscription alive, because the
-            // messenger holds only weak references by default.
+            // messenger holds only weak references by default. It refreshes the suggestions of the
+            // search box the current view holds.
             if (_mapRefreshToken == null)
             {
                 _mapRefreshToken = Mvx.Resolve<IMvxMessenger>().Subscribe<MapRefreshMessage>(message =>
                 {
-                    UpdateSearchAdapter(adapter);
+                    UpdateSearchAdapter((ArrayAdapter<string>)_searchTextView.Adapter);
 
                     // Markers are redrawn one second after the refresh message rather than at
                     // once.
