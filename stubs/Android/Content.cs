@@ -20,6 +20,11 @@ namespace Android
     /// </summary>
     public partial class Resource
     {
+        public partial class Attribute
+        {
+            public const int TextViewStyle = 0x01010084;
+        }
+
         public partial class Id
         {
             public const int Content = 0x01020002;

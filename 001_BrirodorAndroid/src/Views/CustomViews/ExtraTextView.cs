@@ -23,7 +23,7 @@ namespace Brirodor.Android.Views.CustomViews
 		{
 		}
 
-		public ExtraTextView (Context context, IAttributeSet attrs) : this (context, attrs, 0)
+		public ExtraTextView (Context context, IAttributeSet attrs) : this (context, attrs, global::Android.Resource.Attribute.TextViewStyle)
 		{
 		}
 
