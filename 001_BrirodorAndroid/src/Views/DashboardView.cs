@@ -90,12 +90,12 @@ namespace Brirodor.Android.Views
 			// Picking the page already shown does nothing beyond closing the menu.
 			if (_lastSelectedMenuIndex != menuIndex)
 			{
+				_lastSelectedMenuIndex = menuIndex;
 				_dialogService.ShowProgressBar (Model.SharedTextSource.GetText ("Loading"));
 				Action action = () =>
 				{
 					System.Threading.Tasks.Task.Delay(200).Wait();
 					GC.Collect();
-					_lastSelectedMenuIndex = menuIndex;
 					// Map and gifts pages get margin-only swiping, so drags inside the page are
 					// not taken as menu swipes.
 					SlidingMenu.TouchModeAbove = (menuIndex == 7 || menuIndex == 12) ? TouchMode.Margin : TouchMode.Fullscreen;
