@@ -25,6 +25,8 @@ namespace Brirodor.Android.Views.Fragments
     /// </summary>
     public class GiftsView : MvxFragment<GiftsViewModel>
     {
+        private PropertyChangedEventHandler _listsChangedHandler;
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
@@ -78,7 +80,7 @@ namespace Brirodor.Android.Views.Fragments
 
             // Handles only the two list properties by name; a rename in the view model would
             // silently stop refreshes here.
-            ViewModel.PropertyChanged += delegate(object sender, PropertyChangedEventArgs args)
+            _listsChangedHandler = delegate(object sender, PropertyChangedEventArgs args)
             {
                 switch (args.PropertyName)
                 {
@@ -92,6 +94,7 @@ namespace Brirodor.Android.Views.Fragments
                         }
                 }
             };
+            ViewModel.PropertyChanged += _listsChangedHandler;
 
             var giftListView = view.FindViewById<ListView>(Resource.Id.listView);
             giftListView.Adapter = giftAdapter;
@@ -112,6 +115,15 @@ namespace Brirodor.Android.Views.Fragments
             };
 
             return view;
+        }
+
+        /// <summary>
+        /// The view model outlives this view, so the view's handler is taken off it here.
+        /// </summary>
+        public override void OnDestroyView()
+        {
+            ViewModel.PropertyChanged -= _listsChangedHandler;
+            base.OnDestroyView();
         }
 
         /// <summary>
