@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -63,6 +64,8 @@ namespace Brirodor.Android.Views.Dialogs
 	/// </summary>
 	public class AllowProvisionsDialog : MvxDialog<AllowProvisionsViewModel>
 	{
+		private PropertyChangedEventHandler _isBackHandler;
+
 		public EventHandler PositiveButtonEventHandler { get; set; }
 
 		public EventHandler NegativeButtonEventHandler { get; set; }
@@ -86,9 +89,10 @@ namespace Brirodor.Android.Views.Dialogs
 		public override void OnResume()
 		{
 			base.OnResume();
-			// A new handler is added on every resume, so after several resumes the positive
-			// handler can fire more than once per change.
-			Model.PropertyChanged += (sender, args) =>
+			// The handler of an earlier resume is taken off first, so the positive handler fires
+			// once per change. It stays after a dismissal, since IsBack comes from the service later.
+			Model.PropertyChanged -= _isBackHandler;
+			_isBackHandler = (sender, args) =>
 			{
 				switch (args.PropertyName)
 				{
@@ -98,6 +102,7 @@ namespace Brirodor.Android.Views.Dialogs
 						break;
 				}
 			};
+			Model.PropertyChanged += _isBackHandler;
 		}
 	}
 
