@@ -167,14 +167,15 @@ namespace Brirodor.Android.Views
             selectorList.ItemSelected += (sender, args) => Model.SelectedSelectorCommand.Execute(Model.SelectorList[args.Position]);
 
             // Subscribes only once; the token must be kept in the field or the messenger's weak
-            // subscription can be collected.
+            // subscription can be collected. The message comes on the service callback's thread, so
+            // the map work is moved to the UI thread.
             if (_mapRefreshToken == null)
             {
-                _mapRefreshToken = Mvx.Resolve<IMvxMessenger>().Subscribe<ProvisionMapRefreshMessage>(message =>
+                _mapRefreshToken = Mvx.Resolve<IMvxMessenger>().Subscribe<ProvisionMapRefreshMessage>(message => RunOnUiThread(() =>
                 {
                     UpdateSearchAdapter(adapter);
                     ReloadMarkers();
-                });
+                }));
             }
         }
 
