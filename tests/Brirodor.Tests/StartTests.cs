@@ -86,7 +86,7 @@ namespace Brirodor.Tests
         }
 
         [Fact]
-        public void ALaterStartWithRememberMeOpensTheDashboardAndLogoutReturnsToLogin()
+        public void ALaterStartWithRememberMeOpensTheDashboardAndLogoutReturnsToLoginAlsoWithTheServerStopped()
         {
             using (var app = new AppSession())
             {
@@ -94,6 +94,8 @@ namespace Brirodor.Tests
                 Assert.Contains("== DashboardView ==", app.Start());
                 app.Touch("tap menuImageView");
                 Assert.Contains("== LoginView ==", app.Touch("pick menuListView 18"));
+                Assert.Contains("== LoginView ==", app.Start());
+                app.StopServer();
                 Assert.Contains("== LoginView ==", app.Start());
             }
         }

@@ -47,7 +47,7 @@ namespace Brirodor.Core.ViewModels
 					// against the country's service address.
 					BrirodorServiceSingleton.Instance.Service.SaveUrl((b, data, su) =>
 						{
-							if (b)
+							if (b && data != null)
 							{
 								if (data != null)
 								{
@@ -85,7 +85,7 @@ namespace Brirodor.Core.ViewModels
 									// loop must run before this call.
 									BrirodorServiceSingleton.Instance.Service.Init((suc, dat, succes) =>
 										{
-											if (suc)
+											if (suc && dat != null)
 											{
 												if (dat != null)
 												{
@@ -140,8 +140,9 @@ namespace Brirodor.Core.ViewModels
 											}
 											else
 											{
-												// If Init fails, the app still continues with the
-												// login or dashboard, using settings saved earlier.
+												// If Init fails or sends nothing, the app still
+												// continues with the login or dashboard, using
+												// settings saved earlier.
 												if (Settings.SaveUser != null && Settings.SaveUser.IsRememberMe)
 													ShowViewModel<DashboardViewModel>();
 												else
@@ -150,6 +151,11 @@ namespace Brirodor.Core.ViewModels
 										}, Settings.SaveUrl);
 								}
 							}
+							// So does a failed SaveUrl, or one that sends nothing.
+							else if (Settings.SaveUser != null && Settings.SaveUser.IsRememberMe)
+								ShowViewModel<DashboardViewModel>();
+							else
+								ShowViewModel<LoginViewModel>();
 						});
 					break;
 				default:
