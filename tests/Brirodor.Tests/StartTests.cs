@@ -25,6 +25,18 @@ namespace Brirodor.Tests
         }
 
         [Fact]
+        public void AFirstRunWithTheServerStoppedSaysSoAndOffersTheRefreshButton()
+        {
+            using (var app = new AppSession())
+            {
+                app.StopServer();
+                var screen = app.Start();
+                Assert.Contains("refreshButton Button \"Refresh\"", screen);
+                Assert.Contains("toast: Information: The server could not be reached.", screen);
+            }
+        }
+
+        [Fact]
         public void DecliningTheTermsClosesTheApp()
         {
             using (var app = new AppSession())

@@ -133,6 +133,12 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                             }
                         }, Settings.SaveUrl);
                     }
+                    else
+                    {
+                        // Without the configuration the lists stay empty, so a retry is offered.
+                        IsVisibleRefreshButton = true;
+                        InvokeOnMainThread(() => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), SharedTextSource.GetText("ServerError")));
+                    }
                 });
             }
             else
