@@ -62,6 +62,9 @@ namespace Brirodor.Tests
                 Assert.Contains("== AddNewParcelView ==", app.Touch("tap newButton"));
                 Assert.Contains("toast: Information: The parcel number is not valid.", app.Touch("type parcelNumberEdit 700555123451"));
                 Assert.Contains("toast: Information: The parcel number is not valid.", app.Touch("tap sendButton"));
+                app.Touch("type parcelNumberEdit 700555123450");
+                app.Touch("type parcelNumberEdit 70055512345");
+                Assert.Contains("toast: Information: The parcel number is not valid.", app.Touch("tap sendButton"));
                 Assert.DoesNotContain("parcel/registerNewParcel", app.ServerCalls);
 
                 app.Touch("type parcelNumberEdit 700555123450");

@@ -200,14 +200,15 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
             set
             {
                 _parcelNumber = value;
+                // The send flag holds only while the field holds a number that passed its check.
+                IsParcelNumberTrue = false;
 
                 // The value is stored before any checks, so an invalid number is still kept. For
                 // lengths below 11 no change notification is raised.
                 if (value.Length >= 11)
                 {
                     // Only a 12-character value is checked against its check digit. An
-                    // 11-character value is only published to the view, and the send flag stays as
-                    // it was.
+                    // 11-character value is only published to the view.
                     if (value.Length == 12)
                     {
                         // An empty or null result from CheckPackLastNumber means the check digit
@@ -224,8 +225,6 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                             SharedTextSource.GetText("CheckDigitError")
                         ));
 
-                            // On failure the flag is not reset, so a flag set by an earlier valid
-                            // number stays true while the field holds an invalid one.
                             return;
                         }
                     }
