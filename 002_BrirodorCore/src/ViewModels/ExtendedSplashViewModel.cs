@@ -58,14 +58,14 @@ namespace Brirodor.Core.ViewModels
 									var countries = new ObservableCollection<CountriesCodeEnum>();
 									var languages = new ObservableCollection<LanguagesEnum>();
 
-									// Each comma-separated code must match an enum name exactly,
-									// or Enum.Parse throws; "DE,FR" gives two entries.
+									// Each comma-separated code that names an enum member is
+									// kept and any other is skipped; "DE,FR" gives two entries.
 									string[] co = data.allowed_ctrcodes.Split(',');
-									foreach (var item in co)
+									foreach (var item in co.Where(x => Enum.IsDefined(typeof(CountriesCodeEnum), x.Trim())))
 										countries.Add((CountriesCodeEnum)Enum.Parse(typeof(CountriesCodeEnum), item));
 
 									string[] la = data.allowed_languages.Split(',');
-									foreach (var item in la)
+									foreach (var item in la.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
 										languages.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), item));
 
 									Settings.SaveAllCountries = countries.Select(x => x).ToList();
@@ -97,11 +97,11 @@ namespace Brirodor.Core.ViewModels
 													var languages1 = new ObservableCollection<LanguagesEnum>();
 
 													string[] cou = dat.allowed_ctrcodes.Split(',');
-													foreach (var item in cou)
+													foreach (var item in cou.Where(x => Enum.IsDefined(typeof(CountriesCodeEnum), x.Trim())))
 														countries1.Add((CountriesCodeEnum)Enum.Parse(typeof(CountriesCodeEnum), item));
 
 													string[] lan = dat.allowed_languages.Split(',');
-													foreach (var item in lan)
+													foreach (var item in lan.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
 														languages1.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), item));
 
 													Settings.SaveAllCountries = countries1.Select(x => x).ToList();

@@ -438,16 +438,16 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 Settings.SaveNews = data.news_url;
                 var countries = new ObservableCollection<CountriesCodeEnum>();
                 var languagesItems = new ObservableCollection<LanguagesEnum>();
-                // The allowed codes arrive as one comma-separated string, and each part must match
-                // an enum member name exactly, since Enum.Parse throws on an unknown name, on
-                // surrounding spaces and on an empty part such as one left by a trailing comma.
+                // The allowed codes arrive as one comma-separated string, and only the parts that
+                // name an enum member, surrounding spaces aside, are kept, so an unknown name or an
+                // empty part such as one left by a trailing comma is skipped.
                 var listCountries = data.allowed_ctrcodes.Split(',');
-                foreach (var country in listCountries)
+                foreach (var country in listCountries.Where(x => Enum.IsDefined(typeof (CountriesCodeEnum), x.Trim())))
                 {
                     countries.Add((CountriesCodeEnum) Enum.Parse(typeof (CountriesCodeEnum), country));
                 }
                 var listLanguages = data.allowed_languages.Split(',');
-                foreach (var languages in listLanguages)
+                foreach (var languages in listLanguages.Where(x => Enum.IsDefined(typeof (LanguagesEnum), x.Trim())))
                 {
                     languagesItems.Add((LanguagesEnum) Enum.Parse(typeof (LanguagesEnum), languages));
                 }
@@ -488,12 +488,12 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                             CountriesList = new ObservableCollection<CountriesCodeEnum>();
                             LanguagesList = new ObservableCollection<LanguagesEnum>();
                             var list = dat.allowed_ctrcodes.Split(',');
-                            foreach (var country in list)
+                            foreach (var country in list.Where(x => Enum.IsDefined(typeof (CountriesCodeEnum), x.Trim())))
                             {
                                 CountriesList.Add((CountriesCodeEnum) Enum.Parse(typeof (CountriesCodeEnum), country));
                             }
                             var languages = dat.allowed_languages.Split(',');
-                            foreach (var language in languages)
+                            foreach (var language in languages.Where(x => Enum.IsDefined(typeof (LanguagesEnum), x.Trim())))
                             {
                                 LanguagesList.Add((LanguagesEnum) Enum.Parse(typeof (LanguagesEnum), language));
                             }

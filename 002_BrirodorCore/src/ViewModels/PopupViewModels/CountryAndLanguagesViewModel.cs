@@ -56,15 +56,15 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                         var ctrs = new ObservableCollection<CountriesCodeEnum>();
                         var langs = new ObservableCollection<LanguagesEnum>();
 
-                        // Both lists arrive as comma-separated enum names, e.g. "HU,SK".
-                        // Enum.Parse throws on a name the enum lacks or on an empty entry, and is
-                        // case-sensitive.
+                        // Both lists arrive as comma-separated enum names, e.g. "HU,SK". A name
+                        // the enum lacks (the match is case-sensitive) or an empty entry is
+                        // skipped.
                         var cc = data.allowed_ctrcodes.Split(',');
-                        foreach (var c in cc)
+                        foreach (var c in cc.Where(x => Enum.IsDefined(typeof(CountriesCodeEnum), x.Trim())))
                             ctrs.Add((CountriesCodeEnum)Enum.Parse(typeof(CountriesCodeEnum), c));
 
                         var ll = data.allowed_languages.Split(',');
-                        foreach (var l in ll)
+                        foreach (var l in ll.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
                             langs.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), l));
 
                         Settings.SaveAllCountries = ctrs.Select(x => x).ToList();
@@ -102,11 +102,11 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                     LanguagesList = new ObservableCollection<LanguagesEnum>();
 
                                     var cs = dat.allowed_ctrcodes.Split(',');
-                                    foreach (var c in cs)
+                                    foreach (var c in cs.Where(x => Enum.IsDefined(typeof(CountriesCodeEnum), x.Trim())))
                                         CountriesList.Add((CountriesCodeEnum)Enum.Parse(typeof(CountriesCodeEnum), c));
 
                                     var ls = dat.allowed_languages.Split(',');
-                                    foreach (var l in ls)
+                                    foreach (var l in ls.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
                                         LanguagesList.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), l));
 
                                     Settings.SaveAllCountries = CountriesList.Select(x => x).ToList();
@@ -160,11 +160,11 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                             LanguagesList = new ObservableCollection<LanguagesEnum>();
 
                             var cs = dat.allowed_ctrcodes.Split(',');
-                            foreach (var c in cs)
+                            foreach (var c in cs.Where(x => Enum.IsDefined(typeof(CountriesCodeEnum), x.Trim())))
                                 CountriesList.Add((CountriesCodeEnum)Enum.Parse(typeof(CountriesCodeEnum), c));
 
                             var ls = dat.allowed_languages.Split(',');
-                            foreach (var l in ls)
+                            foreach (var l in ls.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
                                 LanguagesList.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), l));
 
                             Settings.SaveAllCountries = CountriesList.Select(x => x).ToList();
