@@ -15,6 +15,8 @@ namespace Brirodor.Tests
         {
             Assert.Equal("123456789011", CheckDigit.CheckPackLastNumber("123456789011"));
             Assert.Equal(string.Empty, CheckDigit.CheckPackLastNumber("123456789012"));
+            Assert.Equal("1234567890129", CheckDigit.CheckPackLastNumber("1234567890129"));
+            Assert.Equal("12345678904", CheckDigit.CheckPackLastNumber("12345678904"));
         }
 
         [Fact]

@@ -15,11 +15,7 @@ namespace Brirodor.Core.Utils
         {
             var numberStart = number.Substring(0, (number.Length - 1));
 
-            var checkNumber = String.Empty;
-            for (var i = (number.Length - 1); i > 10; i--)
-            {
-                checkNumber = ParseInt32(number[i]).ToString();
-            }
+            var checkNumber = ParseInt32(number[number.Length - 1]).ToString();
 
             var oddList = new List<int>();
             var evenList = new List<int>();
