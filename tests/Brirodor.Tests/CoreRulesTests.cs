@@ -28,7 +28,7 @@ namespace Brirodor.Tests
         }
 
         [Fact]
-        public void TrulyObservableCollectionRaisesResetWhenAnItemChanges()
+        public void TrulyObservableCollectionRaisesResetWhenAnItemChangesAndFollowsReplacedAndClearedItems()
         {
             var item = new GiftItem();
             var list = new TrulyObservableCollection<GiftItem>(new[] { item });
@@ -38,6 +38,19 @@ namespace Brirodor.Tests
             item.IsSelected = true;
 
             Assert.Equal(NotifyCollectionChangedAction.Reset, raised);
+
+            var replacement = new GiftItem();
+            list[0] = replacement;
+            raised = null;
+            item.IsSelected = false;
+            Assert.Null(raised);
+            replacement.IsSelected = true;
+            Assert.Equal(NotifyCollectionChangedAction.Reset, raised);
+
+            list.Clear();
+            raised = null;
+            replacement.IsSelected = false;
+            Assert.Null(raised);
         }
     }
 }

@@ -30,14 +30,27 @@ namespace Brirodor.Core.Utils
             CollectionChanged += TrulyObservableCollection_Changed;
         }
 
+        /// <summary>
+        /// Removed and replaced items are let go, and added and replacing items followed.
+        /// </summary>
         public virtual void TrulyObservableCollection_Changed(object sender, NotifyCollectionChangedEventArgs arg)
         {
-            if (arg.Action == NotifyCollectionChangedAction.Remove)
+            if (arg.OldItems != null)
                 foreach (T item in arg.OldItems)
                     item.PropertyChanged -= ItemPropertyChanged;
-            else if (arg.Action == NotifyCollectionChangedAction.Add)
+            if (arg.NewItems != null)
                 foreach (T item in arg.NewItems)
                     item.PropertyChanged += ItemPropertyChanged;
+        }
+
+        /// <summary>
+        /// Clear raises Reset without the old items, so they are let go here first.
+        /// </summary>
+        protected override void ClearItems()
+        {
+            foreach (T item in this)
+                item.PropertyChanged -= ItemPropertyChanged;
+            base.ClearItems();
         }
 
         public virtual void ItemPropertyChanged(object sender, PropertyChangedEventArgs args)
