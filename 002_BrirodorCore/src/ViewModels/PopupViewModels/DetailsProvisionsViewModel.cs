@@ -284,9 +284,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
             {
                 #region Menü eredménye
                 // Each case sets exactly one of the six flags and clears the rest. Index 5 and any
-                // other value match no case, so the flags keep whatever an earlier selection on
-                // this instance set. For example, after index 0 is chosen, choosing index 5 still
-                // navigates with IsShippingDay set.
+                // other value set none, so an earlier selection on this instance is not carried
+                // over.
                 switch (item.Index)
                 {
                     case 0:
@@ -338,11 +337,18 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                         IsRefuseParcel = true;
                         IsParcellocker = false;
                         break;
+                    default:
+                        IsShippingDay = false;
+                        IsNewAddress = false;
+                        IsMapSearch = false;
+                        IsDeniedParcel = false;
+                        IsRefuseParcel = false;
+                        IsParcellocker = false;
+                        break;
                 } 
                 #endregion
 
-                // True only if no earlier call on this instance matched a case, because the
-                // constructor clears every flag and every case sets one.
+                // True only when the chosen item matched no case, since every case sets one flag.
                 if (!IsShippingDay && !IsNewAddress && !IsMapSearch && !IsDeniedParcel && !IsRefuseParcel && !IsParcellocker)
                 {
 
