@@ -893,8 +893,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                         break;
                                     case "2":
                                         provision.Status = "2";
-                                        // Unlike the "1" branch for Index 6, this one sets indices
-                                        // 0–4 back to "1" and leaves Index 5 as it is.
+                                        // Sets back to "1" every index the "1" branch for Index 6
+                                        // sets to "3".
                                         foreach (var provisionItem in temp)
                                         {
                                             if (provisionItem.Index != item.Index)
@@ -914,6 +914,9 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                                         provisionItem.Status = "1";
                                                         break;
                                                     case 4:
+                                                        provisionItem.Status = "1";
+                                                        break;
+                                                    case 5:
                                                         provisionItem.Status = "1";
                                                         break;
 
