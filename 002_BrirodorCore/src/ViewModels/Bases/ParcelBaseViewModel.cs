@@ -78,11 +78,11 @@ namespace Brirodor.Core.ViewModels.Bases
 
                     if (!string.IsNullOrEmpty(parcelStatus) && data == null)
                     {
-                        DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), parcelStatus);
+                        InvokeOnMainThread(() => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), parcelStatus));
                     }
 
                     // The null check covers a failure before any list was ever loaded.
-                    ParcelList?.Clear();
+                    InvokeOnMainThread(() => ParcelList?.Clear());
 
                     InvokeOnMainThread((() => DialogService.HideProgressBar()));
                 });

@@ -79,7 +79,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                         InvokeOnMainThread(() => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), parcelStatus));
                     }
                     // On failure the old list is emptied, but only if a list was ever loaded.
-                    if (ParcelList != null) ParcelList.Clear();
+                    if (ParcelList != null) InvokeOnMainThread(() => ParcelList.Clear());
                     // ReSharper disable once PossibleNullReferenceException
                     InvokeOnMainThread(() => DialogService.HideProgressBar());
                 }
@@ -141,8 +141,8 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                                 if (!string.IsNullOrEmpty(parcelStatus) && data == null)
                                 {
                                     // ReSharper disable once PossibleNullReferenceException
-                                    DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"),
-                                        parcelStatus);
+                                    InvokeOnMainThread(() => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"),
+                                        parcelStatus));
                                 }
 
                                 // ReSharper disable once PossibleNullReferenceException

@@ -420,8 +420,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
             }
             else
             {
-              // Unlike the other error paths, this message is not posted to the main thread.
-              DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), listStatus);
+              InvokeOnMainThread(() => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), listStatus));
             }
           }
 
