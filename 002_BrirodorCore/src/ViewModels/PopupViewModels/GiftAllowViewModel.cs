@@ -163,7 +163,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
                             if (this.CurrentPlatform == PlatformEnum.WindowsPhone)
                             {
-                                Settings.SaveWpBuyText = data.message;
+                                Settings.SaveWpBuyText = data != null ? data.message : null;
                                 Settings.SaveWpBuy = true;
                                 Settings.SaveBack = false;
                             }
