@@ -293,7 +293,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 {
                     DialogService.ShowProgressBar(SharedTextSource.GetText("Loading"));
                     // The callback reports success, response data and a status text, and a success
-                    // without data leaves the progress bar showing.
+                    // without data only hides the progress bar.
                     BrirodorServiceSingleton.Instance.Service.SendServiceOrder(sendOrder, (b, data, orderStatus) =>
                     {
                         if (b)
@@ -325,6 +325,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                     MessengerService.Publish(new BackMessage(this));
                                 }
                             }
+                            else
+                                InvokeOnMainThread(() => DialogService.HideProgressBar());
                         }
                         else if (!string.IsNullOrEmpty(orderStatus) && data == null)
                         {
