@@ -83,7 +83,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 					if (b)
 					{
 						// On success with null data no message is shown and, on iOS, the progress
-						// bar stays visible.
+						// bar is hidden.
 						if (data != null)
 						{
 							TrackTraceItem = data;
@@ -97,6 +97,8 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 										DialogService.HideProgressBar();
 								});
 						}
+						else if (CurrentPlatform == PlatformEnum.Ios)
+							DialogService.HideProgressBar();
 					}
 					else
 					{
