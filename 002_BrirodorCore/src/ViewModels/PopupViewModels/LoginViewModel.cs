@@ -114,6 +114,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                         this.MessengerService.Publish(new CloseLoginViewsMessage(this));
                                     });
                             }
+                            else
+                                this.InvokeOnMainThread(() => this.DialogService.HideProgressBar());
                         }
                         else
                         {
