@@ -216,6 +216,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                             regStatus);
                         InvokeOnMainThread(() => DialogService.HideProgressBar());
                     }
+                    else
+                        InvokeOnMainThread(() => DialogService.HideProgressBar());
 
                 });
             }
