@@ -98,19 +98,23 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                     // 2015-03-07 14:05:09.123 becomes "20150307140509123".
                                     Settings.SaveGccChange = GetTimestamp(dat.gcc_change);
 
-                                    CountriesList = new ObservableCollection<CountriesCodeEnum>();
-                                    LanguagesList = new ObservableCollection<LanguagesEnum>();
+                                    // The lists are filled before they are set, so replies to two calls that
+                                    // arrive together each set a whole list instead of adding to one.
+                                    var countries = new ObservableCollection<CountriesCodeEnum>();
+                                    var languages = new ObservableCollection<LanguagesEnum>();
 
                                     var cs = dat.allowed_ctrcodes.Split(',');
                                     foreach (var c in cs.Where(x => Enum.IsDefined(typeof(CountriesCodeEnum), x.Trim())))
-                                        CountriesList.Add((CountriesCodeEnum)Enum.Parse(typeof(CountriesCodeEnum), c));
+                                        countries.Add((CountriesCodeEnum)Enum.Parse(typeof(CountriesCodeEnum), c));
 
                                     var ls = dat.allowed_languages.Split(',');
                                     foreach (var l in ls.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
-                                        LanguagesList.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), l));
+                                        languages.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), l));
 
-                                    Settings.SaveAllCountries = CountriesList.Select(x => x).ToList();
-                                    Settings.SaveAllLanguages = LanguagesList.Select(x => x).ToList();
+                                    CountriesList = countries;
+                                    LanguagesList = languages;
+                                    Settings.SaveAllCountries = countries.Select(x => x).ToList();
+                                    Settings.SaveAllLanguages = languages.Select(x => x).ToList();
 
                                     foreach (var s_url in dat.service_urls)
                                     {
@@ -156,19 +160,21 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                             Settings.SaveNews = dat.news_url;
                             Settings.SaveGccChange = GetTimestamp(dat.gcc_change);
 
-                            CountriesList = new ObservableCollection<CountriesCodeEnum>();
-                            LanguagesList = new ObservableCollection<LanguagesEnum>();
+                            var countries = new ObservableCollection<CountriesCodeEnum>();
+                            var languages = new ObservableCollection<LanguagesEnum>();
 
                             var cs = dat.allowed_ctrcodes.Split(',');
                             foreach (var c in cs.Where(x => Enum.IsDefined(typeof(CountriesCodeEnum), x.Trim())))
-                                CountriesList.Add((CountriesCodeEnum)Enum.Parse(typeof(CountriesCodeEnum), c));
+                                countries.Add((CountriesCodeEnum)Enum.Parse(typeof(CountriesCodeEnum), c));
 
                             var ls = dat.allowed_languages.Split(',');
                             foreach (var l in ls.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
-                                LanguagesList.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), l));
+                                languages.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), l));
 
-                            Settings.SaveAllCountries = CountriesList.Select(x => x).ToList();
-                            Settings.SaveAllLanguages = LanguagesList.Select(x => x).ToList();
+                            CountriesList = countries;
+                            LanguagesList = languages;
+                            Settings.SaveAllCountries = countries.Select(x => x).ToList();
+                            Settings.SaveAllLanguages = languages.Select(x => x).ToList();
 
                             foreach (var s_url in dat.service_urls)
                             {
