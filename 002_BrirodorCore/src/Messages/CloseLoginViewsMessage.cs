@@ -7,8 +7,8 @@ namespace Brirodor.Core.Messages
     /// </summary>
     public class CloseLoginViewsMessage : MvxMessage
     {
-        public CloseLoginViewsMessage(object param)
-            : base(param)
+        public CloseLoginViewsMessage(object sender)
+            : base(sender)
         {
         }
     }

@@ -36,8 +36,8 @@ namespace Brirodor.Core.Utils
 
             // For example, for a start of "12": 1×3 + 2 + 1 = 6, and (10 − 6) % 10 gives a digit
             // of 4.
-            var checkDigit = (((oddList.Sum(oddItem => oddItem)) * 3) + (evenList.Sum(evenItem => evenItem)) + 1) % 10;
-            var calcCheckDigit = (10 - checkDigit) % 10;
+            var remainder = (((oddList.Sum(oddItem => oddItem)) * 3) + (evenList.Sum(evenItem => evenItem)) + 1) % 10;
+            var calcCheckDigit = (10 - remainder) % 10;
 
             if (calcCheckDigit == 10)
                 calcCheckDigit = 0;

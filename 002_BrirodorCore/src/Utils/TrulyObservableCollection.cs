@@ -57,8 +57,7 @@ namespace Brirodor.Core.Utils
         {
             // Any item property change raises Reset, so bound views re-read the whole list. They
             // do not get told which item changed.
-            NotifyCollectionChangedEventArgs a = new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Reset);
-            this.OnCollectionChanged(a);
+            this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Brirodor.Core.Utils
 
                 if (save)
                 {
-                    _mvxViewModels.Add(typeof (T), (IMvxViewModel) anInstance);
+                    _mvxViewModels.Add(typeof (T), anInstance);
                 }
 
                 return anInstance;

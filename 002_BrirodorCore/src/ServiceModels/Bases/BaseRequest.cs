@@ -58,20 +58,19 @@ namespace Brirodor.Core.ServiceModels.Bases
             // The language is read from the settings each time the request is serialised.
             get
             {
-                var lan = Services.Settings.SaveLanguage;
-                var des = string.Empty;
+                var language = Services.Settings.SaveLanguage;
+                var code = string.Empty;
                 // If converting the setting to text throws, the exception is swallowed and the
                 // field is sent as an empty string instead of stopping serialisation.
                 try
                 {
-                    des = lan.ToString();
+                    code = language.ToString();
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
-                    var error = ex.Message;
                 }
 
-                return des;
+                return code;
             }
         }
     }

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 namespace Brirodor.Core.ServiceModels.Request
 {
     /// <summary>
-    /// Fetches the user's stored address. The class name differs from the file name.
+    /// Fetches the user's stored address.
     /// </summary>
     public class GetAddressRequest : BaseRequest
     {

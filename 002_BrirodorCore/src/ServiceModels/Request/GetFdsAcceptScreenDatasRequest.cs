@@ -54,11 +54,11 @@ namespace Brirodor.Core.ServiceModels.Request
         /// Reuses the same helper type as GetFdsPclsDatasRequest, because both calls need the same
         /// three values.
         /// </summary>
-        public GetFdsAcceptScreenDatasRequest(GetFdsPclsDatasHelper getFdsParcelsHelper)
+        public GetFdsAcceptScreenDatasRequest(GetFdsPclsDatasHelper getFdsPclsDatasHelper)
         {
-            this.pclid = getFdsParcelsHelper.PclId;
-            this.userid = getFdsParcelsHelper.UserId;
-            this.fdspwd = getFdsParcelsHelper.Fdspwd;
+            this.pclid = getFdsPclsDatasHelper.PclId;
+            this.userid = getFdsPclsDatasHelper.UserId;
+            this.fdspwd = getFdsPclsDatasHelper.Fdspwd;
         }
     }
 }

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 namespace Brirodor.Core.ServiceModels.Request
 {
 	/// <summary>
-	/// GetTTDataRequest Class
+	/// GetTtDataRequest Class
 	/// </summary>
 	public class GetTtDataRequest : BaseRequest
 	{
@@ -13,11 +13,11 @@ namespace Brirodor.Core.ServiceModels.Request
 		/// Builds the tracking-data request from the same helper type used for other parcel data
 		/// calls; only UserId and PclId are read from it.
 		/// </summary>
-		public GetTtDataRequest(GetFdsPclsDatasHelper getFdsParcelsHelper)
+		public GetTtDataRequest(GetFdsPclsDatasHelper getFdsPclsDatasHelper)
 		{
-			this.userid = getFdsParcelsHelper.UserId;
+			this.userid = getFdsPclsDatasHelper.UserId;
 			// The parcel id goes out as the "pclid" field; a null id is sent as a null value.
-			this.pclid = getFdsParcelsHelper.PclId;
+			this.pclid = getFdsPclsDatasHelper.PclId;
 		}
 		#endregion
 
