@@ -110,10 +110,10 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var user = AppSettings.GetValueOrDefault(CountryKey, CountryDefault);
+                var json = AppSettings.GetValueOrDefault(CountryKey, CountryDefault);
                 // A stored value that is not valid JSON for the target type makes the deserializer
                 // throw here. The same holds in every getter below.
-                var model = JsonConvert.DeserializeObject<CountriesCodeEnum>(user);
+                var model = JsonConvert.DeserializeObject<CountriesCodeEnum>(json);
                 return model;
             }
             set
@@ -127,8 +127,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var user = AppSettings.GetValueOrDefault(LanguagesKey, LanguagesDefault);
-                var model = JsonConvert.DeserializeObject<LanguagesEnum>(user);
+                var json = AppSettings.GetValueOrDefault(LanguagesKey, LanguagesDefault);
+                var model = JsonConvert.DeserializeObject<LanguagesEnum>(json);
                 return model;
             }
             set
@@ -142,8 +142,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var user = AppSettings.GetValueOrDefault(UserKey, UserDefault);
-                var model = JsonConvert.DeserializeObject<UserModel>(user);
+                var json = AppSettings.GetValueOrDefault(UserKey, UserDefault);
+                var model = JsonConvert.DeserializeObject<UserModel>(json);
                 return model;
             }
             set
@@ -162,8 +162,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var firstRun = AppSettings.GetValueOrDefault(FirstRunKey, FirstRunDefault);
-                var model = JsonConvert.DeserializeObject<bool>(firstRun);
+                var json = AppSettings.GetValueOrDefault(FirstRunKey, FirstRunDefault);
+                var model = JsonConvert.DeserializeObject<bool>(json);
                 return model;
             }
             set
@@ -177,8 +177,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var firstRun = AppSettings.GetValueOrDefault(AllowKey, AllowDefault);
-                var model = JsonConvert.DeserializeObject<bool>(firstRun);
+                var json = AppSettings.GetValueOrDefault(AllowKey, AllowDefault);
+                var model = JsonConvert.DeserializeObject<bool>(json);
                 return model;
             }
             set
@@ -196,8 +196,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var countries = AppSettings.GetValueOrDefault(EnableCountriesKey, EnableCountriesDefault);
-                var model = JsonConvert.DeserializeObject<List<CountriesCodeEnum>>(countries);
+                var json = AppSettings.GetValueOrDefault(EnableCountriesKey, EnableCountriesDefault);
+                var model = JsonConvert.DeserializeObject<List<CountriesCodeEnum>>(json);
                 return model;
             }
             set
@@ -211,8 +211,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var countries = AppSettings.GetValueOrDefault(EnableLanguagesKey, EnableLanguagesDefault);
-                var model = JsonConvert.DeserializeObject<List<LanguagesEnum>>(countries);
+                var json = AppSettings.GetValueOrDefault(EnableLanguagesKey, EnableLanguagesDefault);
+                var model = JsonConvert.DeserializeObject<List<LanguagesEnum>>(json);
                 return model;
             }
             set
@@ -226,8 +226,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var firstRun = AppSettings.GetValueOrDefault(WpRegKey, WpRegDefault);
-                var model = JsonConvert.DeserializeObject<bool>(firstRun);
+                var json = AppSettings.GetValueOrDefault(WpRegKey, WpRegDefault);
+                var model = JsonConvert.DeserializeObject<bool>(json);
                 return model;
             }
             set
@@ -241,8 +241,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(WpRegTextKey, WpRegTextDefault);
-                var model = JsonConvert.DeserializeObject<string>(id);
+                var json = AppSettings.GetValueOrDefault(WpRegTextKey, WpRegTextDefault);
+                var model = JsonConvert.DeserializeObject<string>(json);
                 return model;
             }
             set
@@ -256,8 +256,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var firstRun = AppSettings.GetValueOrDefault(WpBuyKey, WpBuyDefault);
-                var model = JsonConvert.DeserializeObject<bool>(firstRun);
+                var json = AppSettings.GetValueOrDefault(WpBuyKey, WpBuyDefault);
+                var model = JsonConvert.DeserializeObject<bool>(json);
                 return model;
             }
             set
@@ -271,8 +271,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(WpBuyTextKey, WpBuyTextDefault);
-                var model = JsonConvert.DeserializeObject<string>(id);
+                var json = AppSettings.GetValueOrDefault(WpBuyTextKey, WpBuyTextDefault);
+                var model = JsonConvert.DeserializeObject<string>(json);
                 return model;
             }
             set
@@ -286,8 +286,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(PclIdKey, PclIdDefault);
-                var model = JsonConvert.DeserializeObject<string>(id);
+                var json = AppSettings.GetValueOrDefault(PclIdKey, PclIdDefault);
+                var model = JsonConvert.DeserializeObject<string>(json);
                 return model;
             }
             set
@@ -305,8 +305,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(PclShopItemKey, PclShopItemDefault);
-                var model = JsonConvert.DeserializeObject<PclShopItem>(id);
+                var json = AppSettings.GetValueOrDefault(PclShopItemKey, PclShopItemDefault);
+                var model = JsonConvert.DeserializeObject<PclShopItem>(json);
                 return model;
             }
             set
@@ -320,8 +320,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(GccKey, GccDefault);
-                var model = JsonConvert.DeserializeObject<string>(id);
+                var json = AppSettings.GetValueOrDefault(GccKey, GccDefault);
+                var model = JsonConvert.DeserializeObject<string>(json);
                 return model;
             }
             set
@@ -334,8 +334,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(HelpKey, HelpDefault);
-                var model = JsonConvert.DeserializeObject<string>(id);
+                var json = AppSettings.GetValueOrDefault(HelpKey, HelpDefault);
+                var model = JsonConvert.DeserializeObject<string>(json);
                 return model;
             }
             set
@@ -361,8 +361,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(GccChangeKey, GccChangeDefault);
-                var model = JsonConvert.DeserializeObject<string>(id);
+                var json = AppSettings.GetValueOrDefault(GccChangeKey, GccChangeDefault);
+                var model = JsonConvert.DeserializeObject<string>(json);
                 return model;
             }
             set
@@ -376,8 +376,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(ParcelPasswordKey, ParcelPasswordDefault);
-                var model = JsonConvert.DeserializeObject<string>(id);
+                var json = AppSettings.GetValueOrDefault(ParcelPasswordKey, ParcelPasswordDefault);
+                var model = JsonConvert.DeserializeObject<string>(json);
                 return model;
             }
             set
@@ -395,8 +395,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(ImageKey, ImageDefault);
-                var model = JsonConvert.DeserializeObject<List<ImageItem>>(id);
+                var json = AppSettings.GetValueOrDefault(ImageKey, ImageDefault);
+                var model = JsonConvert.DeserializeObject<List<ImageItem>>(json);
                 return model;
             }
             set
@@ -410,8 +410,8 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var id = AppSettings.GetValueOrDefault(UrlKey, UrlDefault);
-                var model = JsonConvert.DeserializeObject<string>(id);
+                var json = AppSettings.GetValueOrDefault(UrlKey, UrlDefault);
+                var model = JsonConvert.DeserializeObject<string>(json);
                 return model;
             }
             set
@@ -425,10 +425,10 @@ namespace Brirodor.Core.Services
         {
             get
             {
-                var model = AppSettings.GetValueOrDefault(BackKey, BackDefault);
-                var back = JsonConvert.DeserializeObject<bool>(model);
+                var json = AppSettings.GetValueOrDefault(BackKey, BackDefault);
+                var model = JsonConvert.DeserializeObject<bool>(json);
 
-                return back;
+                return model;
 
             }
             set
