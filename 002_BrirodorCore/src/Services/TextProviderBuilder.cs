@@ -3,6 +3,7 @@ using System.Linq;
 using Cirrious.CrossCore.IoC;
 using Cirrious.MvvmCross.Plugins.JsonLocalisation;
 using System.Reflection;
+using Brirodor.Core.Utils;
 
 namespace Brirodor.Core.Services
 {
@@ -14,7 +15,7 @@ namespace Brirodor.Core.Services
         : MvxTextProviderBuilder
     {
         public TextProviderBuilder()
-            : base("Brirodor", "BrirodorResources/Text")
+            : base(Constants.GeneralNamespace, Constants.RootFolderForResources)
         {
         }
 
@@ -30,7 +31,7 @@ namespace Brirodor.Core.Services
 
                 // "Shared" holds texts used across screens and is added beside the per-screen
                 // files.
-                dictionary["Shared"] = "Shared";
+                dictionary[Constants.Shared] = Constants.Shared;
 
                 return dictionary;
             }

@@ -9,7 +9,7 @@ namespace Brirodor.Core.Utils
         public SharedTextSourceSingleton()
         {
             // Every caller reads texts through this one binder, keyed "Brirodor" and "Shared".
-            SharedTextSource = new MvxLanguageBinder("Brirodor", "Shared");
+            SharedTextSource = new MvxLanguageBinder(Constants.GeneralNamespace, Constants.Shared);
         }
 
         private static SharedTextSourceSingleton _instance;

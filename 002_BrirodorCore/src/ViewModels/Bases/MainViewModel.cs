@@ -30,7 +30,7 @@ namespace Brirodor.Core.ViewModels.Bases
 		/// A new binder is created on every read; its texts come from the "Shared" section of the
 		/// "Brirodor" resources loaded through Builder.
 		/// </summary>
-		public IMvxLanguageBinder SharedTextSource => new MvxLanguageBinder("Brirodor", "Shared");
+		public IMvxLanguageBinder SharedTextSource => new MvxLanguageBinder(Constants.GeneralNamespace, Constants.Shared);
 		private Timer timer;
 
 		#region Services
