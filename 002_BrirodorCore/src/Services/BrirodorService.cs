@@ -186,7 +186,7 @@ namespace Brirodor.Core.Services
             Post(Settings.SaveUrl, new SaveFdsPclShopRequest(helper), callback);
         }
 
-        public void SaveFdsDepositLicens(SaveFdsDepositLicenseHelper helper, Action<bool, MessageData, string> callback)
+        public void SaveFdsDepositLicense(SaveFdsDepositLicenseHelper helper, Action<bool, MessageData, string> callback)
         {
             Post(Settings.SaveUrl, new SaveFdsDepositLicenseRequest(helper), callback);
         }

@@ -1065,7 +1065,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
           Fdspwd = Settings.SaveParcelPassword
         };
 
-        BrirodorServiceSingleton.Instance.Service.SaveFdsDepositLicens(helper,
+        BrirodorServiceSingleton.Instance.Service.SaveFdsDepositLicense(helper,
           (b, data, dayStatus) =>
           {
             if (b)
