@@ -1,4 +1,5 @@
 using System;
+using Brirodor.Core.Enums;
 using Brirodor.Core.Services;
 using Cirrious.MvvmCross.Plugins.JsonLocalisation;
 using Brirodor.Core.Utils;
@@ -14,7 +15,8 @@ namespace Brirodor.Core.ViewModels
 {
     /// <summary>
     /// Dashboard that holds one instance of each section view model so a single screen can bind to
-    /// all of them, and that reacts to logout, cancel and iOS logout messages from the messenger.
+    /// all of them, and that reacts to logout, cancel, iOS logout and refresh-button messages from
+    /// the messenger.
     /// </summary>
     public class DashboardViewModel : MainViewModel
     {
@@ -24,16 +26,13 @@ namespace Brirodor.Core.ViewModels
         /// </summary>
         private MvxSubscriptionToken _token;
         /// <summary>
-        /// Never assigned in the shown code, so it stays null.
+        /// Never assigned, so it stays null.
         /// </summary>
         private MvxSubscriptionToken _timerToken;
         private MvxSubscriptionToken _cancelToken;
         private MvxSubscriptionToken _logoutToken;
         private MvxSubscriptionToken _refreshButtonToken;
 
-        /// <summary>
-        /// Backing field for Menu, declared apart from the other section fields.
-        /// </summary>
         private MenuViewModel _menu;
 
         public DashboardViewModel(IViewModelParams param)
@@ -46,7 +45,7 @@ namespace Brirodor.Core.ViewModels
             // token field stay alive.
             this._token = this.MessengerService.Subscribe<LogOutMessage>(delegate(LogOutMessage message)
             {
-                // The logout prompt starts first; the progress bar is hidden afterwards on the UI
+                // The logout starts first; the progress bar is hidden afterwards on the UI
                 // thread, because the message may arrive on a background thread.
                 this.LogoutAreYouSure();
                 this.InvokeOnMainThread(delegate
@@ -66,8 +65,7 @@ namespace Brirodor.Core.ViewModels
                     this.DialogService.ShowSlidingBox(this.SharedTextSource.GetText("InformationHeader"), this.SharedTextSource.GetText("ServerError"));
                 });
             }, MvxReference.Weak, null);
-            // Closes the dashboard itself on this message; unlike the other handlers it does no
-            // dialog work.
+            // Closes the dashboard itself on this message, with no dialog work.
             this._logoutToken = this.MessengerService.Subscribe<iOSLogoutMessage>(delegate(iOSLogoutMessage message)
             {
                 this.Close(this);
@@ -112,17 +110,17 @@ namespace Brirodor.Core.ViewModels
         {
             get
             {
-                return new MvxCommand(new Action(RefreshExecute));
+                return new MvxCommand(RefreshExecute);
             }
         }
 
         /// <summary>
-        /// A zero from CheckInternet is treated as connected; any other value counts as offline and
-        /// only a warning is shown.
+        /// Available from CheckInternet is treated as connected; any other value counts as offline
+        /// and only a warning is shown.
         /// </summary>
         private void RefreshExecute()
         {
-            if (this.NetworkService.CheckInternet() == 0)
+            if (this.NetworkService.CheckInternet() == NetworkEnum.Available)
             {
                 // Hides the refresh button before broadcasting the refresh, so it cannot be
                 // pressed again while sections reload.
@@ -133,9 +131,9 @@ namespace Brirodor.Core.ViewModels
             } else {
                 // The offline warning goes through the main thread for the same reason as the
                 // message handlers.
-                this.InvokeOnMainThread(new Action(() => {
+                this.InvokeOnMainThread(() => {
                     this.DialogService.ShowSlidingBox(this.SharedTextSource.GetText("InformationHeader"), this.SharedTextSource.GetText("NoneInternet"));
-                }));
+                });
             }
         }
 

@@ -91,7 +91,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 
         private void ListItemClickExecute(MenuItem item)
         {
-            // When the last item is tapped, only the logout confirmation runs. No selection or
+            // When the last item is tapped, only the logout runs. No selection or
             // close message is published for it.
             if (item.MenuIndex == _menuItems.Last().MenuIndex) {
                 LogoutAreYouSure ();

@@ -23,8 +23,8 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 		{
 			SubscriptionMessage();
 			RegisteredParcels.UserId = Settings.SaveUser.UserId;
-			// Direction 2 selects incoming parcels; track and trace uses 3 on the same shared
-			// request object.
+			// Direction 2 selects incoming parcels; track and trace uses 3 on its own request
+			// object.
 			RegisteredParcels.Direction = 2;
 		}
 
