@@ -30,7 +30,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 		{
 			SubscriptionMessage();
 			RegisteredParcels.UserId = Settings.SaveUser.UserId;
-			RegisteredParcels.Direction = 3;
+			RegisteredParcels.Direction = (int) RegisteredParcelDirectionEnum.All;
 		}
 
 		void SubscriptionMessage()

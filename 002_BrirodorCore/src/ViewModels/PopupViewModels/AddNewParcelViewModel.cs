@@ -53,7 +53,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                     MessengerService.Publish<ToParcelMessage>(new ToParcelMessage (this));
                     break;
 
-                case 3:
+                case (int) RegisteredParcelDirectionEnum.All:
                     MessengerService.Publish<TrackAndTraceMessage>(new TrackAndTraceMessage (this));
                     break;
 
