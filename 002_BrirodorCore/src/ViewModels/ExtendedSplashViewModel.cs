@@ -68,8 +68,8 @@ namespace Brirodor.Core.ViewModels
 									foreach (var item in la.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
 										languages.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), item));
 
-									Settings.SaveAllCountries = countries.Select(x => x).ToList();
-									Settings.SaveAllLanguages = languages.Select(x => x).ToList();
+									Settings.SaveAllCountries = countries.ToList();
+									Settings.SaveAllLanguages = languages.ToList();
 
 									// The first entry whose country code equals the saved country
 									// wins; with no match, the previous service address is kept.
@@ -104,8 +104,8 @@ namespace Brirodor.Core.ViewModels
 													foreach (var item in lan.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
 														languages1.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), item));
 
-													Settings.SaveAllCountries = countries1.Select(x => x).ToList();
-													Settings.SaveAllLanguages = languages1.Select(x => x).ToList();
+													Settings.SaveAllCountries = countries1.ToList();
+													Settings.SaveAllLanguages = languages1.ToList();
 
 													foreach (var serviceUrlItem in dat.service_urls)
 													{

@@ -27,7 +27,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         private string _email;
         private string _password;
         private string _passwordAgain;
-        private bool _isVisiblePasswordAgan;
+        private bool _isVisiblePasswordAgain;
 
         public AccountViewModel(IViewModelParams param) : base(param)
         {
@@ -90,12 +90,12 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         /// <summary>
         /// Получить названия стран и языков
         /// </summary>
-        ///  <param name="countryUrl">Код страны</param>
-        private void GetCountryAndLanguages(string countryUrl)
+        ///  <param name="countryCode">Код страны</param>
+        private void GetCountryAndLanguages(string countryCode)
         {  
             // The country code is captured in the callback so that the service address can later
             // be chosen for the country that was current when the refresh began.
-            BrirodorServiceSingleton.Instance.Service.SaveUrl((b, data, status) => GetCountryLanguage(b, data, status, countryUrl));
+            BrirodorServiceSingleton.Instance.Service.SaveUrl((b, data, status) => GetCountryLanguage(b, data, status, countryCode));
         }
 
         /// <summary>
@@ -349,11 +349,11 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         {
             get
             {
-                return _isVisiblePasswordAgan;
+                return _isVisiblePasswordAgain;
             }
             set
             {
-                _isVisiblePasswordAgan = value;
+                _isVisiblePasswordAgain = value;
                 RaisePropertyChanged(() => IsVisiblePasswordAgain);
             }
         }
@@ -429,7 +429,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             }
         }
 
-        private void GetCountryLanguage(bool b, InitData data, string status, string countryUrl)
+        private void GetCountryLanguage(bool b, InitData data, string status, string countryCode)
         {
             if (b && data != null)
             {
@@ -447,15 +447,15 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                     countries.Add((CountriesCodeEnum) Enum.Parse(typeof (CountriesCodeEnum), country));
                 }
                 var listLanguages = data.allowed_languages.Split(',');
-                foreach (var languages in listLanguages.Where(x => Enum.IsDefined(typeof (LanguagesEnum), x.Trim())))
+                foreach (var language in listLanguages.Where(x => Enum.IsDefined(typeof (LanguagesEnum), x.Trim())))
                 {
-                    languagesItems.Add((LanguagesEnum) Enum.Parse(typeof (LanguagesEnum), languages));
+                    languagesItems.Add((LanguagesEnum) Enum.Parse(typeof (LanguagesEnum), language));
                 }
                
                 // The settings get their own list copies, so later changes to the local
                 // collections do not reach the stored values.
-                Settings.SaveAllCountries = countries.Select(x => x).ToList();
-                Settings.SaveAllLanguages = languagesItems.Select(x => x).ToList();
+                Settings.SaveAllCountries = countries.ToList();
+                Settings.SaveAllLanguages = languagesItems.ToList();
 
                 foreach (var url in data.service_urls)
                 {
@@ -497,14 +497,14 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                             {
                                 LanguagesList.Add((LanguagesEnum) Enum.Parse(typeof (LanguagesEnum), language));
                             }
-                            Settings.SaveAllCountries = CountriesList.Select(x => x).ToList();
-                            Settings.SaveAllLanguages = LanguagesList.Select(x => x).ToList();
+                            Settings.SaveAllCountries = CountriesList.ToList();
+                            Settings.SaveAllLanguages = LanguagesList.ToList();
                             foreach (var url in dat.service_urls)
                             {
-                                // Here the address is chosen by the countryUrl argument captured
+                                // Here the address is chosen by the countryCode argument captured
                                 // when the refresh began, not by Settings.SaveCountry as in the
                                 // first pass.
-                                if (url.ctrcode == countryUrl)
+                                if (url.ctrcode == countryCode)
                                 {
                                     Settings.SaveUrl = url.url;
                                     break;

@@ -28,7 +28,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         /// null until the first successful fetch, and search or clear before then throws or sets a
         /// null list.
         /// </summary>
-        private static TrulyObservableCollection<PclShopItem> _allMapSearcItem;
+        private static TrulyObservableCollection<PclShopItem> _allMapSearchItems;
 
         private MvxSubscriptionToken _refreshToken;
         private MvxSubscriptionToken _getToken;
@@ -58,7 +58,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 
             // Builds one entry per enum member in declaration order. Adding a member to the enum
             // adds a selector option, and anything other than ParcelShop fetches type "2".
-            SelectorList = new ObservableCollection<SelectorEnum>(Enum.GetValues(typeof (SelectorEnum)).Cast<SelectorEnum>().Select(e => e));
+            SelectorList = new ObservableCollection<SelectorEnum>(Enum.GetValues(typeof (SelectorEnum)).Cast<SelectorEnum>());
             // Only iOS preselects the first option. On other platforms SelectedSelector stays at
             // the enum default until the user picks.
             if (CurrentPlatform == PlatformEnum.Ios && SelectorList.Any())
@@ -68,7 +68,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 
             // The selector stays hidden unless the server reports a nonzero pl_allowed. A failed
             // call leaves it hidden.
-            BrirodorServiceSingleton.Instance.Service.GetParcellockerAllowed((b, data, arg3) =>
+            BrirodorServiceSingleton.Instance.Service.GetParcellockerAllowed((b, data, allowedStatus) =>
             {
                 if (b)
                 {
@@ -127,7 +127,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                         // the others.
                         MapSearchList = new TrulyObservableCollection<PclShopItem>(data.pclshops);
                         MapList = new TrulyObservableCollection<PclShopItem>(data.pclshops);
-                        _allMapSearcItem = new TrulyObservableCollection<PclShopItem>(data.pclshops);
+                        _allMapSearchItems = new TrulyObservableCollection<PclShopItem>(data.pclshops);
 
                         if (CurrentPlatform == PlatformEnum.Ios)
                         {
@@ -224,7 +224,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         {
             // This assigns the shared list itself, not a copy. The SearchText setters below then
             // replace it with a fresh copy anyway.
-            MapSearchList = _allMapSearcItem;
+            MapSearchList = _allMapSearchItems;
             SearchText = string.Empty;
             AutoCompletedSearchText = string.Empty;
         }
@@ -250,7 +250,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 
             MapSearchList =
                 new TrulyObservableCollection<PclShopItem>(
-                    _allMapSearcItem.Where(
+                    _allMapSearchItems.Where(
                         x => ToLowerName(x.Name).Contains(ToLowerName(SearchText))
                             || ToLowerName(x.Address).Contains(ToLowerName(SearchText))
                             || ToLowerName(x.City).Contains(ToLowerName(SearchText))
@@ -410,7 +410,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 // not alter the shared list.
                 if (string.IsNullOrEmpty(value))
                 {
-                    MapSearchList = new TrulyObservableCollection<PclShopItem>(_allMapSearcItem);
+                    MapSearchList = new TrulyObservableCollection<PclShopItem>(_allMapSearchItems);
                 }
 
                 RaisePropertyChanged(() => SearchText);
@@ -475,7 +475,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 {
                     AutoCompletedMapSearchList =
                         new TrulyObservableCollection<PclShopItem>(
-                            _allMapSearcItem.Where(
+                            _allMapSearchItems.Where(
                                 x => ToLowerName(x.Name).Contains(ToLowerName(_autoCompletedSearchText))
                                     || ToLowerName(x.Address).Contains(ToLowerName(_autoCompletedSearchText))
                                     || ToLowerName(x.City).Contains(ToLowerName(_autoCompletedSearchText))

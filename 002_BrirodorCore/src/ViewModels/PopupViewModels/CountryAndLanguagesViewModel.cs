@@ -67,8 +67,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                         foreach (var l in ll.Where(x => Enum.IsDefined(typeof(LanguagesEnum), x.Trim())))
                             langs.Add((LanguagesEnum)Enum.Parse(typeof(LanguagesEnum), l));
 
-                        Settings.SaveAllCountries = ctrs.Select(x => x).ToList();
-                        Settings.SaveAllLanguages = langs.Select(x => x).ToList();
+                        Settings.SaveAllCountries = ctrs.ToList();
+                        Settings.SaveAllLanguages = langs.ToList();
 
                         // Only the first entry whose code matches the saved country is kept. If
                         // none matches, SaveUrl stays as it was and the Init call below gets that
@@ -113,8 +113,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
                                     CountriesList = countries;
                                     LanguagesList = languages;
-                                    Settings.SaveAllCountries = countries.Select(x => x).ToList();
-                                    Settings.SaveAllLanguages = languages.Select(x => x).ToList();
+                                    Settings.SaveAllCountries = countries.ToList();
+                                    Settings.SaveAllLanguages = languages.ToList();
 
                                     foreach (var s_url in dat.service_urls)
                                     {
@@ -173,8 +173,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
                             CountriesList = countries;
                             LanguagesList = languages;
-                            Settings.SaveAllCountries = countries.Select(x => x).ToList();
-                            Settings.SaveAllLanguages = languages.Select(x => x).ToList();
+                            Settings.SaveAllCountries = countries.ToList();
+                            Settings.SaveAllLanguages = languages.ToList();
 
                             foreach (var s_url in dat.service_urls)
                             {
