@@ -139,12 +139,12 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             {
                 // Stays true only if ConsigName, Street, Zipcode, City and Phone are all
                 // non-empty; Note is optional.
-                var status = true;
+                var isChecked = true;
 
                 if (String.IsNullOrEmpty(Address.ConsigName))
                 {
                     IsConsignNameError = true;
-                    status = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 if (String.IsNullOrEmpty(Address.Street))
                 {
                     IsStreetError = true;
-                    status = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -164,7 +164,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 if (String.IsNullOrEmpty(Address.Zipcode))
                 {
                     IsZipCodeError = true;
-                    status = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -174,7 +174,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 if (String.IsNullOrEmpty(Address.City))
                 {
                     IsCityError = true;
-                    status = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -184,14 +184,14 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 if (String.IsNullOrEmpty(Address.Phone))
                 {
                     IsPhoneError = true;
-                    status = false;
+                    isChecked = false;
                 }
                 else
                 {
                     IsPhoneError = false;
                 }
 
-                if (status)
+                if (isChecked)
                 {
                     // Builds a fresh request from the edited values plus the stored user id,
                     // leaving the bound Address untouched.

@@ -38,19 +38,19 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         {
             if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
             {
-                var state = true;
+                var isChecked = true;
 
                 if (string.IsNullOrEmpty(EmailText))
                 {
                     IsEmailTextError = true;
-                    state = false;
+                    isChecked = false;
                 }
                 else 
                 {
                     IsEmailTextError = false;
                 }
 
-                if (state)
+                if (isChecked)
                 {
                     // The request carries only the stored user id and the text; the text field
                     // keeps its value after sending.

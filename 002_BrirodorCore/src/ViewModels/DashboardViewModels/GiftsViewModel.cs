@@ -93,13 +93,13 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
 
                         var listHelper = new GetImageListHelper { Images = imgList };
                         if (listHelper.Images.Count > 0)
-                            BrirodorServiceSingleton.Instance.Service.GetImageList(listHelper, (b1, data1, arg3) =>
+                            BrirodorServiceSingleton.Instance.Service.GetImageList(listHelper, (b1, imagesData, imagesStatus) =>
                             {
                                 if (b1)
                                 {
                                     // The images are saved before the lists are replaced, so
                                     // bindings that read them on the new collections find them.
-                                    Settings.SaveImageItems = data1.images;
+                                    Settings.SaveImageItems = imagesData.images;
                                     // Wrapping the same items in new collections raises
                                     // PropertyChanged again, so views redraw with the stored
                                     // pictures.

@@ -40,16 +40,16 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             CountriesToList = new ObservableCollection<CountriesCodeEnum>(Settings.SaveAllCountries);
             // Preselects the user's saved country in both pickers; the same reset runs when a
             // clear-calculate message arrives.
-            LoadCountresIndex();
+            LoadCountriesIndex();
             SubscribeMessage();
         }
 
         private void SubscribeMessage()
         {
-            _clearToken = MessengerService.Subscribe<ClearCalculateDataMessage>(message => LoadCountresIndex());
+            _clearToken = MessengerService.Subscribe<ClearCalculateDataMessage>(message => LoadCountriesIndex());
         }
 
-        private void LoadCountresIndex()
+        private void LoadCountriesIndex()
         {
             // IndexOf returns -1 when the saved country is not in the list, leaving the picker
             // with no selection.
@@ -84,13 +84,13 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         {
             if (NetworkService.CheckInternet() == NetworkEnum.Available)
             {
-                var availability = true;
+                var isChecked = true;
                 // Only emptiness is checked; any non-empty text, numeric or not, passes to the
                 // service.
                 if (string.IsNullOrEmpty(Calculate.Length))
                 {
                     IsLengthError =  true;
-                    availability = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -100,7 +100,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 if (string.IsNullOrEmpty(Calculate.Width))
                 {
                     IsWidthError =  true;
-                    availability = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -110,7 +110,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 if (string.IsNullOrEmpty(Calculate.Height))
                 {
                     IsHeightError =  true;
-                    availability = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -124,7 +124,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                 Calculate.ToCity = "aaa";
                 Calculate.ToZip = "1111";
 
-                if (availability)
+                if (isChecked)
                 {
                     DialogService.ShowProgressBar(SharedTextSource.GetText("Loading"));
                     BrirodorServiceSingleton.Instance.Service.CalculatePrice(Calculate, (b, data, calculateStatus) =>

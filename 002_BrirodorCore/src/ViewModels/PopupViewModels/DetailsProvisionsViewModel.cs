@@ -36,7 +36,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         private bool _isMapSearch;
         private bool _isDeniedParcel;
         private bool _isRefuseParcel;
-        private bool _isParcelocker;
+        private bool _isParcellocker;
         private ObservableCollection<ParcelMenuItem> _menuList;
         private string _nextButtonText;
         private bool _isVisibleDeleteButton;
@@ -968,7 +968,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
             // On success the message is shown on the main thread, and the menu is then reloaded
             // from the server, so the statuses on screen are the server's again.
-            BrirodorServiceSingleton.Instance.Service.ResetChanges(helper, (b, data, arg3) =>
+            BrirodorServiceSingleton.Instance.Service.ResetChanges(helper, (b, data, resetStatus) =>
             {
                 if (b)
                 {
@@ -982,12 +982,12 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                     GetProvisionMenu();
                     
                 }
-                else if (!string.IsNullOrEmpty(arg3) && data == null)
+                else if (!string.IsNullOrEmpty(resetStatus) && data == null)
                 {
 
                     InvokeOnMainThread(() =>
                     {
-                        DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), arg3);
+                        DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), resetStatus);
                     });
 
                 }
@@ -1071,10 +1071,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
         public bool IsParcellocker
         {
-            get { return _isParcelocker; }
+            get { return _isParcellocker; }
             set
             {
-                _isParcelocker = value;
+                _isParcellocker = value;
                 RaisePropertyChanged(() => IsParcellocker);
             }
         }

@@ -134,12 +134,12 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         SelectorList = new ObservableCollection<SelectorEnum>(Enum.GetValues(typeof(SelectorEnum)).Cast<SelectorEnum>());
 
         BrirodorServiceSingleton.Instance.Service.GetParcellockerAllowed(
-          (b, data, arg3) =>
+          (b, data, allowedStatus) =>
           {
             if (b)
             {
               IsVisibleSelector = data.message.pl_allowed != 0;
-              IsSelector = data.message.pl_allowed != 0;
+              _isSelector = data.message.pl_allowed != 0;
             }
           });
 
@@ -157,7 +157,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         };
 
         BrirodorServiceSingleton.Instance.Service.GetFdsPclsAccordingToType(helper,
-          (b, data, dayStatus) =>
+          (b, data, shopStatus) =>
           {
             if (b)
             {
@@ -175,10 +175,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 };
               }
             }
-            else if (!string.IsNullOrEmpty(dayStatus) && data == null)
+            else if (!string.IsNullOrEmpty(shopStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), dayStatus));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), shopStatus));
             }
           });
       }
@@ -253,7 +253,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         };
 
         BrirodorServiceSingleton.Instance.Service.GetFdsPclsAccordingToType(helper,
-          (b, data, dayStatus) =>
+          (b, data, addressStatus) =>
           {
             if (b)
             {
@@ -276,10 +276,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
               // not address data, and then it uses the SaveFdsAddress already held.
               SetPickerIndex(SaveFdsAddress.CtrCode);
             }
-            else if (!string.IsNullOrEmpty(dayStatus) && data == null)
+            else if (!string.IsNullOrEmpty(addressStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), dayStatus));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), addressStatus));
             }
           });
       }
@@ -295,7 +295,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         };
 
         BrirodorServiceSingleton.Instance.Service.GetFdsPclsAccordingToType(helper,
-          (b, data, dayStatus) =>
+          (b, data, lockerStatus) =>
           {
             if (b)
             {
@@ -311,10 +311,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 };
               }
             }
-            else if (!string.IsNullOrEmpty(dayStatus) && data == null)
+            else if (!string.IsNullOrEmpty(lockerStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), dayStatus));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), lockerStatus));
             }
           });
       }
@@ -330,7 +330,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         };
 
         BrirodorServiceSingleton.Instance.Service.GetFdsPclsAccordingToType(helper,
-          (b, data, dayStatus) =>
+          (b, data, depositStatus) =>
           {
             if (b)
             {
@@ -340,10 +340,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 DeniedText = FdsDepositLicense.info;
               }
             }
-            else if (!string.IsNullOrEmpty(dayStatus) && data == null)
+            else if (!string.IsNullOrEmpty(depositStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), dayStatus));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), depositStatus));
             }
           });
       }
@@ -390,7 +390,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
               MapSearchList = new ObservableCollection<PclShopItem>(data.pclshops);
 
               //Needed for search
-              _allMapSearcItem = new ObservableCollection<PclShopItem>(data.pclshops);
+              _allMapSearchItems = new ObservableCollection<PclShopItem>(data.pclshops);
               MapList = new TrulyObservableCollection<PclShopItem>(data.pclshops);
 
               // Only iOS posts the map refresh to the main thread. Other platforms publish it from
@@ -431,14 +431,14 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
     #region Properties
 
-    private static ObservableCollection<PclShopItem> _allMapSearcItem;
+    private static ObservableCollection<PclShopItem> _allMapSearchItems;
 
     private bool _isFirst = true;
 
     /// <summary>
     /// Set together with IsVisibleSelector from pl_allowed. Nothing else in this class reads it.
     /// </summary>
-    private bool IsSelector;
+    private bool _isSelector;
 
     private ObservableCollection<PclShopItem> _mapSearchList;
 
@@ -477,7 +477,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         // filter here; filtering waits for SearchCommand.
         if (string.IsNullOrEmpty(value))
         {
-          MapSearchList = new TrulyObservableCollection<PclShopItem>(_allMapSearcItem);
+          MapSearchList = new TrulyObservableCollection<PclShopItem>(_allMapSearchItems);
         }
 
         RaisePropertyChanged(() => SearchText);
@@ -751,7 +751,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         if (_autoCompletedSearchText.Length > 1)
         {
           AutoCompletedMapSearchList =
-            new TrulyObservableCollection<PclShopItem>(_allMapSearcItem.Where(
+            new TrulyObservableCollection<PclShopItem>(_allMapSearchItems.Where(
               x => ToLowerName(x.Name).Contains(ToLowerName(_autoCompletedSearchText)) ||
                    ToLowerName(x.City).Contains(ToLowerName(_autoCompletedSearchText)) ||
                    ToLowerName(x.ZipCode).Contains(ToLowerName(_autoCompletedSearchText)) ||
@@ -828,7 +828,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
              MapList = new TrulyObservableCollection<PclShopItem>(data.pclshops);
 
-             _allMapSearcItem = new TrulyObservableCollection<PclShopItem>(data.pclshops);
+             _allMapSearchItems = new TrulyObservableCollection<PclShopItem>(data.pclshops);
 
              MessengerService.Publish(new ProvisionMapRefreshMessage(this));
            }
@@ -1066,7 +1066,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         };
 
         BrirodorServiceSingleton.Instance.Service.SaveFdsDepositLicense(helper,
-          (b, data, dayStatus) =>
+          (b, data, saveStatus) =>
           {
             if (b)
             {
@@ -1075,10 +1075,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
               Close(this);
               MessengerService.Publish(new RefreshProvisionMenuMessage(this));
             }
-            else if (!string.IsNullOrEmpty(dayStatus) && data == null)
+            else if (!string.IsNullOrEmpty(saveStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), dayStatus));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), saveStatus));
             }
           });
       }
@@ -1148,7 +1148,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
       {
         helper.ReqType = ReqTypeEnum.date;
         BrirodorServiceSingleton.Instance.Service.DeleteChanges(helper,
-          (b, data, arg3) =>
+          (b, data, deleteStatus) =>
           {
             if (b)
             {
@@ -1157,10 +1157,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
               IsVisibleDeleteButton = false;
             }
-            else if (!string.IsNullOrEmpty(arg3) && data == null)
+            else if (!string.IsNullOrEmpty(deleteStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), arg3));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), deleteStatus));
             }
 
           });
@@ -1169,7 +1169,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
       {
         helper.ReqType = ReqTypeEnum.address;
         BrirodorServiceSingleton.Instance.Service.DeleteChanges(helper,
-          (b, data, arg3) =>
+          (b, data, deleteStatus) =>
           {
             if (b)
             {
@@ -1178,10 +1178,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
               IsVisibleDeleteButton = false;
             }
-            else if (!string.IsNullOrEmpty(arg3) && data == null)
+            else if (!string.IsNullOrEmpty(deleteStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), arg3));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), deleteStatus));
             }
           });
       }
@@ -1189,7 +1189,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
       {
         helper.ReqType = ReqTypeEnum.pclshop;
         BrirodorServiceSingleton.Instance.Service.DeleteChanges(helper,
-          (b, data, arg3) =>
+          (b, data, deleteStatus) =>
           {
             if (b)
             {
@@ -1197,10 +1197,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), data.message));
               IsVisibleDeleteButton = false;
             }
-            else if (!string.IsNullOrEmpty(arg3) && data == null)
+            else if (!string.IsNullOrEmpty(deleteStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), arg3));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), deleteStatus));
             }
           });
       }
@@ -1208,7 +1208,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
       {
         helper.ReqType = ReqTypeEnum.parcellocker;
         BrirodorServiceSingleton.Instance.Service.DeleteChanges(helper,
-          (b, data, arg3) =>
+          (b, data, deleteStatus) =>
           {
             if (b)
             {
@@ -1216,10 +1216,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), data.message));
               IsVisibleDeleteButton = false;
             }
-            else if (!string.IsNullOrEmpty(arg3) && data == null)
+            else if (!string.IsNullOrEmpty(deleteStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), arg3));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), deleteStatus));
             }
           });
       }
@@ -1227,7 +1227,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
       {
         helper.ReqType = ReqTypeEnum.deposit;
         BrirodorServiceSingleton.Instance.Service.DeleteChanges(helper,
-          (b, data, arg3) =>
+          (b, data, deleteStatus) =>
           {
             if (b)
             {
@@ -1235,10 +1235,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), data.message));
               IsVisibleDeleteButton = false;
             }
-            else if (!string.IsNullOrEmpty(arg3) && data == null)
+            else if (!string.IsNullOrEmpty(deleteStatus) && data == null)
             {
               InvokeOnMainThread(
-                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), arg3));
+                () => DialogService.ShowSlidingBox(SharedTextSource.GetText("InformationHeader"), deleteStatus));
             }
           });
       }
@@ -1342,7 +1342,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
     /// </summary>
     private void ClearExecute()
     {
-      MapSearchList = _allMapSearcItem;
+      MapSearchList = _allMapSearchItems;
       SearchText = string.Empty;
       AutoCompletedSearchText = string.Empty;
     }
@@ -1367,7 +1367,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         Settings.isMapSearchIos = false;
       }
 
-      MapSearchList = new TrulyObservableCollection<PclShopItem>(_allMapSearcItem.Where(x => ToLowerName(x.Name).Contains(ToLowerName(SearchText)) ||
+      MapSearchList = new TrulyObservableCollection<PclShopItem>(_allMapSearchItems.Where(x => ToLowerName(x.Name).Contains(ToLowerName(SearchText)) ||
                      ToLowerName(x.Address).Contains(ToLowerName(SearchText)) ||
                      ToLowerName(x.City).Contains(ToLowerName(SearchText)) ||
                      ToLowerName(x.ZipCode).Contains(ToLowerName(SearchText))));

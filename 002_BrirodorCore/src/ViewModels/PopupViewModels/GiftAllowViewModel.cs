@@ -73,7 +73,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                     GiftId = this.Gift.GiftId
                 };
 
-            var flag = true;
+            var isChecked = true;
 
             if (this.IsDefaultAddress)
             {
@@ -86,7 +86,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 if (string.IsNullOrEmpty(this.SendOrder.ToName))
                 {
                     this.IsNameError = true;
-                    flag = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -97,7 +97,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 if (string.IsNullOrEmpty(this.SendOrder.ToStreet))
                 {
                     this.IsStreetError = true;
-                    flag = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 if (string.IsNullOrEmpty(this.SendOrder.ToZip))
                 {
                     this.IsZipCodeError = true;
-                    flag = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -119,7 +119,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 if (string.IsNullOrEmpty(this.SendOrder.ToCity))
                 {
                     this.IsCityError = true;
-                    flag = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -130,7 +130,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 if (string.IsNullOrEmpty(this.SendOrder.ToPhone))
                 {
                     this.IsPhoneError = true;
-                    flag = false;
+                    isChecked = false;
                 }
                 else
                 {
@@ -148,7 +148,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 }
             }
 
-            if (flag)
+            if (isChecked)
             {
                 this.DialogService.ShowProgressBar(this.SharedTextSource.GetText("Loading"));
                 BrirodorServiceSingleton.Instance.Service.SendOrder(sendOrder, (b, data, orderStatus) =>

@@ -217,18 +217,18 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
             }
         }
 
-        private bool _isVisibelAmount;
+        private bool _isVisibleAmount;
 
         public bool IsVisibleAmount
         {
             get
             {
-                return this._isVisibelAmount;
+                return this._isVisibleAmount;
             }
 
             set
             {
-                this._isVisibelAmount = value;
+                this._isVisibleAmount = value;
                 this.RaisePropertyChanged(() => this.IsVisibleAmount);
             }
         }

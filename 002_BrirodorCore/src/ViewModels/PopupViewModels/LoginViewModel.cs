@@ -62,12 +62,12 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 return;
             }
 
-            var param = true;
+            var isChecked = true;
 
             if (string.IsNullOrEmpty(this.User.Username))
             {
                 this.IsUserNameError = true;
-                param = false;
+                isChecked = false;
             }
             else
                 this.IsUserNameError = false;
@@ -75,12 +75,12 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
             if (string.IsNullOrEmpty(this.User.Password))
             {
                 this.IsPasswordError = true;
-                param = false;
+                isChecked = false;
             }
             else
                 this.IsPasswordError = false;
 
-            if (param)
+            if (isChecked)
             {
                 this.IsUserNameError = false;
                 this.IsPasswordError = false;
