@@ -298,10 +298,10 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             if (!string.IsNullOrEmpty(item))
             {
                 // Uses SingleOrDefault, so duplicate ids in the list throw instead of picking one.
-                var parcel = MapList.SingleOrDefault(x => x.pclshopid == item);
-                if (parcel != null)
+                var pclShop = MapList.SingleOrDefault(x => x.pclshopid == item);
+                if (pclShop != null)
                 {
-                    MapPclShop = parcel;
+                    MapPclShop = pclShop;
                     PclShop = null;
 
                     IsVisibleDetails = MapPclShop != null;
@@ -331,22 +331,22 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             {
                 if (!string.IsNullOrEmpty(item))
                 {
-                    var parcel = MapSearchList.SingleOrDefault(x => x.pclshopid == item);
-                    if (parcel != null)
+                    var pclShop = MapSearchList.SingleOrDefault(x => x.pclshopid == item);
+                    if (pclShop != null)
                     {
-                        PclShop = parcel;
+                        PclShop = pclShop;
                         MapPclShop = null;
 
-                        parcel.IsVisibleDetails = !parcel.IsVisibleDetails;
+                        pclShop.IsVisibleDetails = !pclShop.IsVisibleDetails;
                     }
                 }
             }
             else
             {
-                var parcel = MapSearchList.SingleOrDefault(x => x.pclshopid == item);
-                if (parcel != null)
+                var pclShop = MapSearchList.SingleOrDefault(x => x.pclshopid == item);
+                if (pclShop != null)
                 {
-                    PclShop = parcel;
+                    PclShop = pclShop;
                     MapPclShop = null;
                 }
             }

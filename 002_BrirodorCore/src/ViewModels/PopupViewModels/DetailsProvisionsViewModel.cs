@@ -126,11 +126,11 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                         // "3", "2" leave two items.
                         MenuList = new ObservableCollection<ParcelMenuItem>(ParcelDetailsData.allowed_menus.Where(x => x.Status != "3").ToList());
 
-                        var deleteParcellocker = MenuList.Where(x => x.Status == "2");
+                        var deletableItems = MenuList.Where(x => x.Status == "2");
 
                         // With no item at Status "2", the method returns before the
                         // SelectedMenuInvert pass, so the list keeps the statuses the server sent.
-                        if (!deleteParcellocker.Any())
+                        if (!deletableItems.Any())
                         {
                             IsVisibleDeleteButton = false;
                             return;
@@ -260,7 +260,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                     // runs on a worker thread, which is why its dialogs go through
                     // InvokeOnMainThread.
                     DialogService.ShowProgressBar(SharedTextSource.GetText("Loading"));
-                    System.Threading.Tasks.Task.Run(() =>
+                    Task.Run(() =>
                     {
 
                         SelectedMenuExecute(item);
@@ -406,14 +406,14 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 // The flags travel as a JSON string because MvvmCross navigation parameters are
                 // passed as simple values, not as objects.
                 var json = JsonConvert.SerializeObject(editProvisionModel);
-                // The view index comes from the item's Status, not its Index. For example, Status
-                // "2" gives viewIndex 2. A non-numeric Status throws FormatException, and a null
-                // Status throws ArgumentNullException.
-                int viewIndex = int.Parse(item.Status);
+                // The status comes from the item's Status, not its Index. For example, Status "2"
+                // gives status 2. A non-numeric Status throws FormatException, and a null Status
+                // throws ArgumentNullException.
+                int status = int.Parse(item.Status);
 
                 // The anonymous object's property names, provision and status, become the parameter
                 // keys the target view model receives.
-                ShowViewModel<EditProvisionViewModel>(new { provision = json, status = viewIndex });
+                ShowViewModel<EditProvisionViewModel>(new { provision = json, status = status });
             }
             else
             {
@@ -430,14 +430,14 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
             // A null item changes nothing, and MenuList is not reassigned.
             if (item != null)
             {
-                // temp refers to the same collection as MenuList. Statuses are changed on the
+                // menuItems refers to the same collection as MenuList. Statuses are changed on the
                 // shared item objects, not on a copy.
-                var temp = MenuList;
+                var menuItems = MenuList;
 
                 #region Servertől kapott state eredményét alapján átváltja a menüben
                 // Items are matched by Index, not by reference, so every item that shares the
                 // chosen Index is updated. An Index outside 0–6 changes nothing.
-                foreach (var provision in temp)
+                foreach (var provision in menuItems)
                 {
                     if (provision.Index == item.Index)
                     {
@@ -452,7 +452,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                     case "1":
                                         provision.Status = "1";
 
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -484,10 +484,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                         // Index 1. The other items are set back to "1" only when
                                         // an item with Index 1 exists and is at "1". Index 1
                                         // itself is never changed from this branch.
-                                        var singleParcellocker = temp.SingleOrDefault(x => x.Index == 1);
-                                        if (singleParcellocker != null && singleParcellocker.Status == "1")
+                                        var newAddressItem = menuItems.SingleOrDefault(x => x.Index == 1);
+                                        if (newAddressItem != null && newAddressItem.Status == "1")
                                         {
-                                            foreach (var provisionItem in temp)
+                                            foreach (var provisionItem in menuItems)
                                             {
                                                 if (provisionItem.Index != item.Index)
                                                 {
@@ -526,7 +526,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                 {
                                     case "1":
                                         provision.Status = "1";
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -557,10 +557,10 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                         // Mirrors the Index 0 rule. This throws if more than one
                                         // item has Index 0, and it sets indices 2–6 back to "1"
                                         // only when the Index 0 item is at "1".
-                                        var singleParcellocker = temp.SingleOrDefault(x => x.Index == 0);
-                                        if(singleParcellocker != null && singleParcellocker.Status == "1")
+                                        var shippingDayItem = menuItems.SingleOrDefault(x => x.Index == 0);
+                                        if(shippingDayItem != null && shippingDayItem.Status == "1")
                                         {
-                                            foreach (var provisionItem in temp)
+                                            foreach (var provisionItem in menuItems)
                                             {
                                                 if (provisionItem.Index != item.Index)
                                                 {
@@ -595,7 +595,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                 {
                                     case "1":
                                         provision.Status = "1";
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -625,7 +625,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                         break;
                                     case "2":
                                         provision.Status = "2";
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -661,7 +661,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                 {
                                     case "1":
                                         provision.Status = "1";
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -691,7 +691,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                         break;
                                     case "2":
                                         provision.Status = "2";
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -730,7 +730,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                     case "1":
                                         provision.Status = "1";
                                         NextButtonText = SharedTextSource.GetText("Save");
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -761,7 +761,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                     case "2":
                                         provision.Status = "2";
                                         NextButtonText = SharedTextSource.GetText("Next");
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -796,7 +796,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                 {
                                     case "1":
                                         provision.Status = "1";
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -826,7 +826,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                         break;
                                     case "2":
                                         provision.Status = "2";
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -862,7 +862,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                 {
                                     case "1":
                                         provision.Status = "1";
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -895,7 +895,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                                         provision.Status = "2";
                                         // Sets back to "1" every index the "1" branch for Index 6
                                         // sets to "3".
-                                        foreach (var provisionItem in temp)
+                                        foreach (var provisionItem in menuItems)
                                         {
                                             if (provisionItem.Index != item.Index)
                                             {
@@ -937,7 +937,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 // PropertyChanged for MenuList so bound lists pick up the new values. On Android
                 // the same collection instance is kept.
                 if (CurrentPlatform != Enums.PlatformEnum.Android)
-                    MenuList = new ObservableCollection<ParcelMenuItem>(temp);
+                    MenuList = new ObservableCollection<ParcelMenuItem>(menuItems);
                 #endregion
             }
 

@@ -812,9 +812,8 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
         DialogService.ShowProgressBar(SharedTextSource.GetText("Loading"));
 
-        var type = string.Empty;
         // ParcelShop asks for list type "1"; every other selector value asks for type "2".
-        type = item == SelectorEnum.ParcelShop ? "1" : "2";
+        var type = item == SelectorEnum.ParcelShop ? "1" : "2";
         BrirodorServiceSingleton.Instance.Service.GetPclShops(type,
        (b, data, listStatus) =>
        {
@@ -1308,21 +1307,21 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
         {
           // SingleOrDefault throws on a duplicated pclshopid, so ids must be unique within
           // MapSearchList.
-          var isParcelLocker = MapSearchList.SingleOrDefault(x => x.pclshopid == item);
-          if (isParcelLocker != null)
+          var pclShop = MapSearchList.SingleOrDefault(x => x.pclshopid == item);
+          if (pclShop != null)
           {
-            PclShop = isParcelLocker;
+            PclShop = pclShop;
             MapPclShop = null;
-            isParcelLocker.IsVisibleDetails = !isParcelLocker.IsVisibleDetails;
+            pclShop.IsVisibleDetails = !pclShop.IsVisibleDetails;
           }
         }
       }
       else
       {
-        var isParcelLocker = MapSearchList.SingleOrDefault(x => x.pclshopid == item);
-        if (isParcelLocker != null)
+        var pclShop = MapSearchList.SingleOrDefault(x => x.pclshopid == item);
+        if (pclShop != null)
         {
-          PclShop = isParcelLocker;
+          PclShop = pclShop;
           MapPclShop = null;
         }
       }
