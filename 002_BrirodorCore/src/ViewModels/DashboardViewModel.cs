@@ -24,13 +24,13 @@ namespace Brirodor.Core.ViewModels
         /// Subscription tokens are kept in fields because MvvmCross drops a subscription once its
         /// token is garbage collected; without these fields the handlers below would stop firing.
         /// </summary>
-        private MvxSubscriptionToken _token;
+        private MvxSubscriptionToken _logOutToken;
         /// <summary>
         /// Never assigned, so it stays null.
         /// </summary>
         private MvxSubscriptionToken _timerToken;
         private MvxSubscriptionToken _cancelToken;
-        private MvxSubscriptionToken _logoutToken;
+        private MvxSubscriptionToken _iosLogoutToken;
         private MvxSubscriptionToken _refreshButtonToken;
 
         private MenuViewModel _menu;
@@ -43,7 +43,7 @@ namespace Brirodor.Core.ViewModels
             this.Initialize();
             // Subscribed weakly, so this handler only lives as long as this view model and its
             // token field stay alive.
-            this._token = this.MessengerService.Subscribe<LogOutMessage>(delegate(LogOutMessage message)
+            this._logOutToken = this.MessengerService.Subscribe<LogOutMessage>(delegate(LogOutMessage message)
             {
                 // The logout starts first; the progress bar is hidden afterwards on the UI
                 // thread, because the message may arrive on a background thread.
@@ -66,7 +66,7 @@ namespace Brirodor.Core.ViewModels
                 });
             }, MvxReference.Weak, null);
             // Closes the dashboard itself on this message, with no dialog work.
-            this._logoutToken = this.MessengerService.Subscribe<iOSLogoutMessage>(delegate(iOSLogoutMessage message)
+            this._iosLogoutToken = this.MessengerService.Subscribe<iOSLogoutMessage>(delegate(iOSLogoutMessage message)
             {
                 this.Close(this);
             }, MvxReference.Weak, null);

@@ -45,7 +45,7 @@ namespace Brirodor.Core.ViewModels
 
 					// SaveUrl fetches the configuration; Init then repeats the same parsing
 					// against the country's service address.
-					BrirodorServiceSingleton.Instance.Service.SaveUrl((b, data, su) =>
+					BrirodorServiceSingleton.Instance.Service.SaveUrl((b, data, status) =>
 						{
 							if (b && data != null)
 							{
@@ -83,7 +83,7 @@ namespace Brirodor.Core.ViewModels
 									}
 									// Init takes the service address chosen just above, so the
 									// loop must run before this call.
-									BrirodorServiceSingleton.Instance.Service.Init((suc, dat, succes) =>
+									BrirodorServiceSingleton.Instance.Service.Init((suc, dat, initStatus) =>
 										{
 											if (suc && dat != null)
 											{

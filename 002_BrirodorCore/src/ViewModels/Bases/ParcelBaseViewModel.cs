@@ -159,8 +159,8 @@ namespace Brirodor.Core.ViewModels.Bases
             // The current request is sent as JSON, because navigation parameters are passed as
             // simple values; AddNewParcelViewModel reads it back from the "parcel"
             // field.
-            var userData = JsonConvert.SerializeObject(RegisteredParcels);
-            ShowViewModel<AddNewParcelViewModel>(new { parcel = userData });
+            var jsonParcels = JsonConvert.SerializeObject(RegisteredParcels);
+            ShowViewModel<AddNewParcelViewModel>(new { parcel = jsonParcels });
         }
 
         #endregion
@@ -170,15 +170,15 @@ namespace Brirodor.Core.ViewModels.Bases
 
         private void SelectedParcelExecute(ParcelItem item)
         {
-            // The rating is sent only when the box reports confirmation (b true); i is the chosen
+            // The rating is sent only when the box reports confirmation (b true) with the chosen
             // rating number.
             DialogService.ShowRatingBox(
                         item,
-                        (b, i) =>
+                        (b, rating) =>
                         {
                             if (b)
                             {
-                                RateExecute(item, i);
+                                RateExecute(item, rating);
                             }
                         },
                         SharedTextSource.GetText("RatingHeader"),

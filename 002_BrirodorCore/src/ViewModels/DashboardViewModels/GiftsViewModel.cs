@@ -42,8 +42,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
             // to be shown instead of loading.
             _getToken = MessengerService.Subscribe<GiftMessage>(message =>
             {
-                var value = NetworkService.CheckInternet();
-                if (value == Enums.NetworkEnum.Available)
+                if (NetworkService.CheckInternet() == Enums.NetworkEnum.Available)
                     GetGiftList();
                 else
                     MessengerService.Publish(new VisibleRefreshButtonMessage(this, true));
@@ -111,7 +110,7 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
                                 InvokeOnMainThread(() => DialogService.HideProgressBar());
                             });
                         else
-                            InvokeOnMainThread(() => DialogService.HideProgressBar()); ;
+                            InvokeOnMainThread(() => DialogService.HideProgressBar());
                     }
                     InvokeOnMainThread(() => DialogService.HideProgressBar());
                 }

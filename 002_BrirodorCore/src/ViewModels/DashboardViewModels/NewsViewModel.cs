@@ -21,12 +21,12 @@ namespace Brirodor.Core.ViewModels.DashboardViewModels
         private void GetUser()
         {
             // Throws if no user has been saved yet.
-            var us = new UserHelper
+            var userHelper = new UserHelper
             {
                 UserId = Settings.SaveUser.UserId
             };
 
-            BrirodorServiceSingleton.Instance.Service.GetUser(us, (b, data, userStatus) =>
+            BrirodorServiceSingleton.Instance.Service.GetUser(userHelper, (b, data, userStatus) =>
             {
                 if (b && data != null)
                 {

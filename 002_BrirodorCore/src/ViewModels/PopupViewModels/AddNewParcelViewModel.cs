@@ -75,8 +75,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
         private void SendExecute()
         {
-            // Both sides are cast to int so that two different enum types can be compared.
-            if ((int)NetworkService.CheckInternet() == (int)NetworkEnum.Available)
+            if (NetworkService.CheckInternet() == NetworkEnum.Available)
             {
                 // IsParcelNumberTrue is set only by the ParcelNumber setter, after a 12-character
                 // number passes the check digit. Otherwise the check-digit error is shown and

@@ -21,7 +21,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
             SetLanguage(param);
 
             // With no connection the terms are never requested, and nothing retries later.
-            if ((int)NetworkService.CheckInternet() == (int)NetworkEnum.Available)
+            if (NetworkService.CheckInternet() == NetworkEnum.Available)
             {
                 GetCommit();
             }
@@ -91,7 +91,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
 
 		private void AllowExecute()
         {
-            if ((int)NetworkService.CheckInternet() == (int)NetworkEnum.Available)
+            if (NetworkService.CheckInternet() == NetworkEnum.Available)
             {
                 SaveFdsAcceptScreenDatasHelper param = new SaveFdsAcceptScreenDatasHelper()
                 {

@@ -128,8 +128,7 @@ namespace Brirodor.Core.ViewModels.PopupViewModels
                 isChecked = false;
             }
 
-            // Flags are cleared again here, which matters only for the email flag after an earlier
-            // malformed value.
+            // Every check passed, so the flags are already clear; they are cleared again here.
             if (isChecked)
             {
                 IsEmailError = false;
