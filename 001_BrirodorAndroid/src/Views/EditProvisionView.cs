@@ -42,7 +42,7 @@ namespace Brirodor.Android.Views
         /// Pairs each map marker with its shop id; rebuilt together with the map markers in
         /// ReloadMarkers so the two never drift apart.
         /// </summary>
-        private readonly List<Tuple<Marker, string>> _dictionary = new List<Tuple<Marker, string>>();
+        private readonly List<Tuple<Marker, string>> _markerShopIds = new List<Tuple<Marker, string>>();
         
         /// <summary>
         /// Both icons are null until OnMapReady runs, so marker creation and unselecting rely on
@@ -72,8 +72,8 @@ namespace Brirodor.Android.Views
             }
             else
             {
-                var dateList = FindViewById<Spinner>(Resource.Id.dateSpinner);
-                dateList.ItemSelected += (sender, args) =>
+                var dateSpinner = FindViewById<Spinner>(Resource.Id.dateSpinner);
+                dateSpinner.ItemSelected += (sender, args) =>
                 {
                     // The position indexes DateList directly, so the spinner items must match that
                     // list's order.
@@ -126,9 +126,9 @@ namespace Brirodor.Android.Views
                     // Leaving the map hides the shop details and clears marker highlighting so the
                     // map looks unselected on return.
                     Model.IsVisibleDetails = false;
-                    if (_dictionary != null)
+                    if (_markerShopIds != null)
                     {
-                        UnselectMarkers(_dictionary.ConvertAll(input => input.Item1));
+                        UnselectMarkers(_markerShopIds.ConvertAll(input => input.Item1));
                     }
                 }
             };
@@ -151,20 +151,20 @@ namespace Brirodor.Android.Views
                     if (shopItem != null)
                     {
                         var imm = GetSystemService(InputMethodService).JavaCast<InputMethodManager>();
-                        imm.HideSoftInputFromWindow(_searchTextView.WindowToken, 0);
+                        imm.HideSoftInputFromWindow(_searchTextView.WindowToken, HideSoftInputFlags.None);
                         // The 250 ms wait lets the keyboard close before the map moves. A shop
                         // with no marker yet is selected without moving the map.
                         _mainHandler.PostDelayed(() =>
                         {
                             Model.SelectedItemMapCommand.Execute(shopItem.pclshopid);
-                            MoveToSelectedMarker(_dictionary.Find(tuple => tuple.Item2 == shopItem.pclshopid)?.Item1);
+                            MoveToSelectedMarker(_markerShopIds.Find(tuple => tuple.Item2 == shopItem.pclshopid)?.Item1);
                         }, 250);
                     }
                 }
             };
 
-            var selectorList = FindViewById<MvxSpinner>(Resource.Id.selectorSpinner);
-            selectorList.ItemSelected += (sender, args) => Model.SelectedSelectorCommand.Execute(Model.SelectorList[args.Position]);
+            var selectorSpinner = FindViewById<MvxSpinner>(Resource.Id.selectorSpinner);
+            selectorSpinner.ItemSelected += (sender, args) => Model.SelectedSelectorCommand.Execute(Model.SelectorList[args.Position]);
 
             // Subscribes only once; the token must be kept in the field or the messenger's weak
             // subscription can be collected. The message comes on the service callback's thread, so
@@ -179,19 +179,19 @@ namespace Brirodor.Android.Views
             }
         }
 
-        private void MoveToSelectedMarker(Marker findedItem)
+        private void MoveToSelectedMarker(Marker marker)
         {
-            if (findedItem != null)
+            if (marker != null)
             {
-                UnselectMarkers(_dictionary.ConvertAll(input => input.Item1));
+                UnselectMarkers(_markerShopIds.ConvertAll(input => input.Item1));
                 // The new highlight is applied after the unselect pass, so the chosen marker ends
                 // up as the only one selected.
                 _mainHandler.PostDelayed(() =>
                 {
-                    findedItem.SetIcon(_selectedIcon);
-                    findedItem.ShowInfoWindow();
+                    marker.SetIcon(_selectedIcon);
+                    marker.ShowInfoWindow();
                     // Zoom 13 is one step closer than the initial zoom 12.
-                    _googleMap.AnimateCamera(CameraUpdateFactory.NewLatLngZoom(findedItem.Position, 13));
+                    _googleMap.AnimateCamera(CameraUpdateFactory.NewLatLngZoom(marker.Position, 13));
                 }, 250);
             }
         }
@@ -242,11 +242,11 @@ namespace Brirodor.Android.Views
 
             googleMap.MarkerClick += (sender, args) =>
             {
-                var findedItem = _dictionary.Find(tuple => tuple.Item1.Id == args.Marker.Id);
-                if (findedItem != null)
+                var markerShopId = _markerShopIds.Find(tuple => tuple.Item1.Id == args.Marker.Id);
+                if (markerShopId != null)
                 {
-                    Model.SelectedItemMapCommand.Execute(findedItem.Item2);
-                    MoveToSelectedMarker(findedItem.Item1);
+                    Model.SelectedItemMapCommand.Execute(markerShopId.Item2);
+                    MoveToSelectedMarker(markerShopId.Item1);
                     // Handled stops the default marker behaviour, because the info window and
                     // camera are managed in MoveToSelectedMarker.
                     args.Handled = true;
@@ -262,7 +262,7 @@ namespace Brirodor.Android.Views
                 // A tap on empty map clears the selection, the details panel and the search text.
                 Model.MapPclShop = null;
                 Model.IsVisibleDetails = false;
-                UnselectMarkers(_dictionary.ConvertAll(input => input.Item1));
+                UnselectMarkers(_markerShopIds.ConvertAll(input => input.Item1));
                 _searchTextView.Text = string.Empty;
             };
         }
@@ -277,12 +277,12 @@ namespace Brirodor.Android.Views
                 // Clearing the map and the pair list together keeps marker ids and shop ids in
                 // step.
                 _googleMap.Clear();
-                _dictionary.Clear();
+                _markerShopIds.Clear();
                 // Markers come from MapSearchList, while the search box lists names from MapList.
                 foreach (var shop in Model.MapSearchList)
                 {
                     var marker = _googleMap.AddMarker(CreateMarker(shop.geolat, shop.geolng, shop.Name));
-                    _dictionary.Add(new Tuple<Marker, string>(marker, shop.pclshopid));
+                    _markerShopIds.Add(new Tuple<Marker, string>(marker, shop.pclshopid));
                 }
                 _isMapWorking = false;
             }
@@ -321,17 +321,17 @@ namespace Brirodor.Android.Views
             public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
             {
                 // Any position other than 0 or 1 leaves id 0, and FindViewById then returns null.
-                var movableView = 0;
+                var resId = 0;
                 switch (position)
                 {
                     case 0:
-                        movableView = Resource.Id.mapLayout;
+                        resId = Resource.Id.mapLayout;
                         break;
                     case 1:
-                        movableView = Resource.Id.listLayout;
+                        resId = Resource.Id.listLayout;
                         break;
                 }
-                return container.FindViewById(movableView);
+                return container.FindViewById(resId);
             }
         }
     }

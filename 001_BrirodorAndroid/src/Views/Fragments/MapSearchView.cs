@@ -51,7 +51,7 @@ namespace Brirodor.Android.Views.Fragments
         /// Links each map marker to its shop id; ReloadMarkers rebuilds it together with the map's
         /// markers.
         /// </summary>
-        private readonly List<Tuple<Marker, string>> _dictionary = new List<Tuple<Marker, string>>();
+        private readonly List<Tuple<Marker, string>> _markerShopIds = new List<Tuple<Marker, string>>();
 
         private BitmapDescriptor _selectedIcon;
         private BitmapDescriptor _icon;
@@ -160,7 +160,7 @@ namespace Brirodor.Android.Views.Fragments
                             this.ViewModel.SelectedItemMapCommand.Execute(shopItem.pclshopid);
                             // A shop with no marker yet, for example before markers are loaded,
                             // is selected without moving the map.
-                            MoveToSelectedMarker(_dictionary.Find(tuple => tuple.Item2 == shopItem.pclshopid)?.Item1);
+                            MoveToSelectedMarker(_markerShopIds.Find(tuple => tuple.Item2 == shopItem.pclshopid)?.Item1);
                         }, 250);
                     }
                 }
@@ -194,18 +194,18 @@ namespace Brirodor.Android.Views.Fragments
         /// Restores the old selection, then zooms to level 13 on the new marker, shows the
         /// highlighted icon and opens its info window.
         /// </summary>
-        private void MoveToSelectedMarker(Marker findedItem)
+        private void MoveToSelectedMarker(Marker marker)
         {
-            if (findedItem != null)
+            if (marker != null)
             {
                 UnselectMarker();
 
-                _selectedMarker = findedItem;
+                _selectedMarker = marker;
 
-                _googleMap.AnimateCamera(CameraUpdateFactory.NewLatLngZoom(findedItem.Position, 13));
-                findedItem.SetIcon(_selectedIcon);
+                _googleMap.AnimateCamera(CameraUpdateFactory.NewLatLngZoom(marker.Position, 13));
+                marker.SetIcon(_selectedIcon);
 
-                findedItem.ShowInfoWindow();
+                marker.ShowInfoWindow();
             }
         }
 
@@ -232,7 +232,7 @@ namespace Brirodor.Android.Views.Fragments
         private MarkerOptions CreateMarker(string lat, string lng, string title)
         {
             var markerOptions = new MarkerOptions();
-            markerOptions.SetPosition(new LatLng(Brirodor.Android.Utils.Utils.ConvertToDouble(lat), Brirodor.Android.Utils.Utils.ConvertToDouble(lng)));
+            markerOptions.SetPosition(new LatLng(lat.ConvertToDouble(), lng.ConvertToDouble()));
             markerOptions.SetTitle(title);
             markerOptions.InvokeIcon(_icon);
             return markerOptions;
@@ -252,19 +252,19 @@ namespace Brirodor.Android.Views.Fragments
             googleMap.UiSettings.MyLocationButtonEnabled = true;
 
             var builder = CameraPosition.InvokeBuilder();
-            builder.Target(Brirodor.Android.Utils.Utils.GetMyLatLng(this.Activity)).Zoom(12);
-            CameraUpdate cameraPosition = CameraUpdateFactory.NewCameraPosition(builder.Build());
-            googleMap.AnimateCamera(cameraPosition);
+            builder.Target(this.Activity.GetMyLatLng()).Zoom(12);
+            CameraUpdate update = CameraUpdateFactory.NewCameraPosition(builder.Build());
+            googleMap.AnimateCamera(update);
 
             // Clicks on known shop markers select the shop and are consumed; other markers fall
             // back to the default behaviour.
             googleMap.MarkerClick += (sender, args) =>
             {
-                var findedItem = _dictionary.Find(tuple => tuple.Item1.Id == args.Marker.Id);
-                if (findedItem != null)
+                var markerShopId = _markerShopIds.Find(tuple => tuple.Item1.Id == args.Marker.Id);
+                if (markerShopId != null)
                 {
-                    ViewModel.SelectedItemMapCommand.Execute(findedItem.Item2);
-                    _mainHandler.PostDelayed(() => MoveToSelectedMarker(findedItem.Item1), 250);
+                    ViewModel.SelectedItemMapCommand.Execute(markerShopId.Item2);
+                    _mainHandler.PostDelayed(() => MoveToSelectedMarker(markerShopId.Item1), 250);
 
                     args.Handled = true;
                     return;
@@ -303,12 +303,12 @@ namespace Brirodor.Android.Views.Fragments
             {
                 _isMapWorking = true;
                 _googleMap.Clear();
-                _dictionary.Clear();
+                _markerShopIds.Clear();
 
                 foreach (var mapItem in ViewModel.MapList)
                 {
                     var marker = _googleMap.AddMarker(CreateMarker(mapItem.geolat, mapItem.geolng, mapItem.Name));
-                    _dictionary.Add(new Tuple<Marker, string>(marker, mapItem.pclshopid));
+                    _markerShopIds.Add(new Tuple<Marker, string>(marker, mapItem.pclshopid));
                 }
 
                 _isMapWorking = false;
