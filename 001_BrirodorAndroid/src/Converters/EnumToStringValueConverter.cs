@@ -1,6 +1,7 @@
 using Cirrious.CrossCore.Converters;
 using Cirrious.MvvmCross.Binding;
 using Cirrious.MvvmCross.Localization;
+using Brirodor.Core.Utils;
 using System;
 using System.Globalization;
 
@@ -15,7 +16,7 @@ namespace Brirodor.Android.Converters
             var languageBinder = parameter as IMvxLanguageBinder;
             if (!(parameter is IMvxLanguageBinder))
             {
-                languageBinder = new MvxLanguageBinder("Brirodor", "Shared");
+                languageBinder = new MvxLanguageBinder(Constants.GeneralNamespace, Constants.Shared);
             }
             // The enum member name is the lookup key.
             return languageBinder.GetText(value.ToString());

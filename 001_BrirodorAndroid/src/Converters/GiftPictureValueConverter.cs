@@ -28,12 +28,10 @@ namespace Brirodor.Android.Converters
 			var _item = Settings.SaveImageItems.FirstOrDefault (x => x.name == key);
 
 			if (_item != null) {
-				var _str = _item.file;
-
 				// Stored files are base64. Malformed text throws FormatException here.
-				var _bitmap = System.Convert.FromBase64String(_str);
+				var _bytes = System.Convert.FromBase64String(_item.file);
 
-				Bitmap _returnBitmap = BitmapFactory.DecodeByteArray (_bitmap, 0, _bitmap.Length);
+				Bitmap _returnBitmap = BitmapFactory.DecodeByteArray (_bytes, 0, _bytes.Length);
 
 				return new BitmapDrawable(_returnBitmap);
 			}

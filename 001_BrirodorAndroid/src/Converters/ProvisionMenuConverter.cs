@@ -11,13 +11,11 @@ namespace Brirodor.Android.Converters
     {
         protected override bool Convert(string value, Type targetType, object parameter, CultureInfo culture)
         {
-			var _parameter = value;
-
 			// The parameter must be a string or null, since the cast throws otherwise.
 			if((string)parameter == "check")
 			{
 				// For "check", only type "2" is true.
-				switch (_parameter)
+				switch (value)
 				{
 					case "1":
                         return false;
@@ -31,7 +29,7 @@ namespace Brirodor.Android.Converters
 			if((string)parameter == "enable")
 			{
 				// For "enable", types "1" and "2" are true.
-				switch (_parameter)
+				switch (value)
 				{
 					case "1":
                         return true;

@@ -88,7 +88,7 @@ namespace Brirodor.Android.Converters
 						_res = Resource.Drawable.language;
 						break;
 					case SelectorEnum.Parcellocker:
-						// The country selector shows an arrow icon, not a flag.
+						// The parcel locker choice shows an arrow icon, not a flag.
 						_res = Resource.Drawable.buttonArrowRight;
 						break;
 					default:
