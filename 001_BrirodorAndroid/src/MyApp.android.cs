@@ -10,8 +10,8 @@ namespace Brirodor.Android
         /// <summary>
         /// Xamarin.Android needs this constructor to wrap the Java-created application instance.
         /// </summary>
-        public MyApp(System.IntPtr javaReferece, JniHandleOwnership transfer)
-            : base(javaReferece, transfer)
+        public MyApp(System.IntPtr javaReference, JniHandleOwnership transfer)
+            : base(javaReference, transfer)
         {
 
         }

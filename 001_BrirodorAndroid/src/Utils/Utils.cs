@@ -31,8 +31,7 @@ namespace Brirodor.Android.Utils
         }
 
         /// <summary>
-        /// The position the maps start at. The device reports no location, so it is always the
-        /// default position, never null.
+        /// The position the maps start at: the default position, never null.
         /// </summary>
         public static LatLng GetMyLatLng(this Context context)
         {

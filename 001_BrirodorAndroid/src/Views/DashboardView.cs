@@ -37,13 +37,13 @@ namespace Brirodor.Android.Views
 
 			MenuImageView.Click += (sender, args) => SlidingMenu.ShowMenu ();
 
-			var messager = Mvx.Resolve<IMvxMessenger> ();
+			var messenger = Mvx.Resolve<IMvxMessenger> ();
 
 			// Subscriptions are taken only once per instance, and the tokens are kept so the
 			// messenger keeps the handlers alive.
 			if (_token == null)
 			{
-				_token = messager.Subscribe<MenuItemSelectedMessage> (message =>
+				_token = messenger.Subscribe<MenuItemSelectedMessage> (message =>
 					{
 						ShowFragment(message.MenuIndex);
 					});
@@ -51,11 +51,11 @@ namespace Brirodor.Android.Views
 
 			if (_closeToken == null)
 			{
-				_closeToken = messager.Subscribe<AndroidCloseViewMessage> (message =>
+				_closeToken = messenger.Subscribe<AndroidCloseViewMessage> (message =>
 				{
 					// Unsubscribes before finishing so a second close message does not act on a
 					// finished activity.
-					messager.Unsubscribe<AndroidCloseViewMessage>(_closeToken);
+					messenger.Unsubscribe<AndroidCloseViewMessage>(_closeToken);
 					Finish();
 				});
 			}
@@ -66,7 +66,7 @@ namespace Brirodor.Android.Views
 				{
 					// The input manager is set in OnPostCreate, after this handler is registered
 					// but before the menu can open.
-					_manager.HideSoftInputFromWindow(CurrentFocus.WindowToken, 0);
+					_manager.HideSoftInputFromWindow(CurrentFocus.WindowToken, global::Android.Views.InputMethods.HideSoftInputFlags.None);
 				}
 			};
 		}

@@ -44,7 +44,7 @@ namespace Brirodor.Android.Views.Bases
         }
 
         /// <summary>
-        /// Shows a native page fragment with its view model in the content frame, in place of the
+        /// Shows an Mvx page fragment with its view model in the content frame, in place of the
         /// page shown before. Safe to call from a worker thread.
         /// </summary>
         protected void SetActiveFragment(MvxFragment fragment, IMvxViewModel viewModel)
@@ -64,8 +64,9 @@ namespace Brirodor.Android.Views.Bases
         }
 
         /// <summary>
-        /// Shows a support page fragment, such as the map, with its view model as data context, in
-        /// place of the page shown before. Safe to call from a worker thread.
+        /// Shows a plain support page fragment that is not an Mvx fragment, such as the map, with its
+        /// view model as data context, in place of the page shown before. Safe to call from a
+        /// worker thread.
         /// </summary>
         protected void SetNativeFragment<TFragment>(TFragment fragment, MainViewModel viewModel)
             where TFragment : global::Android.Support.V4.App.Fragment, IMvxProperties
@@ -73,10 +74,10 @@ namespace Brirodor.Android.Views.Bases
             RunOnUiThread(() =>
             {
                 fragment.DataContext = viewModel;
-                var nativeFragment = FragmentManager.FindFragmentById(Resource.Id.contentFrame);
-                if (nativeFragment != null)
+                var mvxFragment = FragmentManager.FindFragmentById(Resource.Id.contentFrame);
+                if (mvxFragment != null)
                 {
-                    FragmentManager.BeginTransaction().Remove(nativeFragment).Commit();
+                    FragmentManager.BeginTransaction().Remove(mvxFragment).Commit();
                     FragmentManager.ExecutePendingTransactions();
                 }
                 SupportFragmentManager.BeginTransaction().Replace(Resource.Id.contentFrame, fragment).Commit();

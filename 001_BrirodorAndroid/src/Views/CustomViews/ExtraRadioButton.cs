@@ -64,15 +64,15 @@ namespace Brirodor.Android.Views.CustomViews
 
 			if (tf != null)
 			{
-				// Keeps the current bold or italic style when swapping the typeface; zero means
-				// normal when no typeface is set yet.
-				TypefaceStyle typeface = 0;
+				// Keeps the current bold or italic style when swapping the typeface; normal when no
+				// typeface is set yet.
+				TypefaceStyle style = TypefaceStyle.Normal;
 				if (Typeface != null)
 				{
-					typeface = Typeface.Style;
+					style = Typeface.Style;
 				}
 
-				SetTypeface (tf, typeface);
+				SetTypeface (tf, style);
 			}
 		}
 

@@ -54,12 +54,12 @@ namespace Brirodor.Android.Views.CustomViews
 			}
 
 			if (tf != null) {
-				TypefaceStyle typeface = 0;
+				TypefaceStyle style = TypefaceStyle.Normal;
 				if (Typeface != null) {
-					typeface = Typeface.Style;
+					style = Typeface.Style;
 				}
 
-				SetTypeface (tf, typeface);
+				SetTypeface (tf, style);
 			}
 		}
 	}

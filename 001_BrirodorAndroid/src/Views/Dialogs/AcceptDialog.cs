@@ -68,7 +68,7 @@ namespace Brirodor.Android.Views.Dialogs
 			messageTextView.Text = message;
 		}
 
-		private View CreateAndShowSingleDialog(int viewId, string positiveButtonText)
+		private View CreateAndShowSingleDialog(int layoutId, string positiveButtonText)
 		{
 			var dialog = CreateDialog ();
 
@@ -80,15 +80,15 @@ namespace Brirodor.Android.Views.Dialogs
 			// after the window already exists.
 			Show (dialog);
 
-			return InflateViewStub (dialog, viewId);
+			return InflateViewStub (dialog, layoutId);
 		}
 
-		public View CreateAndShowDialog(int viewId, string positiveButtonText, string negativeButtonText)
+		public View CreateAndShowDialog(int layoutId, string positiveButtonText, string negativeButtonText)
 		{
 			var dialog = CreateDialog ();
 			SetDialogButtons(dialog, positiveButtonText, negativeButtonText);
 			Show (dialog);
-			return InflateViewStub (dialog, viewId);
+			return InflateViewStub (dialog, layoutId);
 		}
 
 		private void SetDialogButtons(Dialog dialog, string positiveButtonText, string negativeButtonText)
@@ -174,10 +174,10 @@ namespace Brirodor.Android.Views.Dialogs
 			return viewStub.Inflate ();
 		}
 
-		public static View Create(Context context, int viewId, string positiveButtonText, string negativeButtonText, Action<bool> action)
+		public static View Create(Context context, int layoutId, string positiveButtonText, string negativeButtonText, Action<bool> action)
 		{
 			AcceptDialog dialog = new AcceptDialog(context, action);
-			return dialog.CreateAndShowDialog (viewId, positiveButtonText, negativeButtonText);
+			return dialog.CreateAndShowDialog (layoutId, positiveButtonText, negativeButtonText);
 		}
 
 		public static void Create(Context context, View view, string positiveButtonText, string negativeButtonText, Action<bool> action)
@@ -186,10 +186,10 @@ namespace Brirodor.Android.Views.Dialogs
 			dialog.CreateAndShowDialog (view, positiveButtonText, negativeButtonText);
 		}
 
-		public static View Create(Context context, int viewId, string positiveText, EventHandler positiveHandler, string negativeText, EventHandler negativeHandler)
+		public static View Create(Context context, int layoutId, string positiveText, EventHandler positiveHandler, string negativeText, EventHandler negativeHandler)
 		{
 			var dialog = new AcceptDialog(context) { OkClickedHandler = positiveHandler, CancelClickedHandler = negativeHandler};
-			return dialog.CreateAndShowDialog(viewId, positiveText, negativeText);
+			return dialog.CreateAndShowDialog(layoutId, positiveText, negativeText);
 		}
 
 		public static void Create(Context context, View view, string positiveText, EventHandler positiveHandler, string negativeText, EventHandler negativeHandler)

@@ -18,14 +18,14 @@ namespace Brirodor.Android.Views.Fragments
 
             var view = this.BindingInflate(Resource.Layout.account_view, null);
 
-            var countryList = view.FindViewById<MvxSpinner>(Resource.Id.countryListSelector);
+            var countrySpinner = view.FindViewById<MvxSpinner>(Resource.Id.countryListSelector);
             // The spinner position indexes CountriesList directly, so the spinner's items must
             // stay in the same order and count as that list.
-            countryList.ItemSelected += (sender, args) => ViewModel.SelectedCountryCommand.Execute(ViewModel.CountriesList[args.Position]);
+            countrySpinner.ItemSelected += (sender, args) => ViewModel.SelectedCountryCommand.Execute(ViewModel.CountriesList[args.Position]);
 
-            var languagesList = view.FindViewById<MvxSpinner>(Resource.Id.languagesSpinner);
+            var languagesSpinner = view.FindViewById<MvxSpinner>(Resource.Id.languagesSpinner);
             // Same rule as above: positions must line up with LanguagesList.
-            languagesList.ItemSelected += (sender, args) => ViewModel.SelectedLanguagesCommand.Execute(ViewModel.LanguagesList[args.Position]);
+            languagesSpinner.ItemSelected += (sender, args) => ViewModel.SelectedLanguagesCommand.Execute(ViewModel.LanguagesList[args.Position]);
 
             return view;
         }

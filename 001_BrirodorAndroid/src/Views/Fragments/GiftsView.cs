@@ -144,9 +144,9 @@ namespace Brirodor.Android.Views.Fragments
                 if (items != null)
                 {
                     items.Clear();
-                    foreach (var clientItem in itemsSourceList)
+                    foreach (var giftItem in itemsSourceList)
                     {
-                        items.Add(clientItem);
+                        items.Add(giftItem);
                     }
                 }
             }
