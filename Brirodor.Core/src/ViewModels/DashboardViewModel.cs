@@ -1,4 +1,3 @@
-using System;
 using Brirodor.Core.Enums;
 using Brirodor.Core.Services;
 using Cirrious.MvvmCross.Plugins.JsonLocalisation;
